@@ -129,17 +129,17 @@ namespace BradeBex.Poker
                 {
                     double holdPercentMin = this.IncludeRange;
                     if (Double.TryParse(values[0], out holdPercentMin))
-                        this.ExcludeRange = holdPercentMin;
+                        this.ExcludeRange = holdPercentMin / 100;
                 
                     double holdPercentMax = this.IncludeRange;
                     if (Double.TryParse(values[1], out holdPercentMax))
-                        this.IncludeRange = holdPercentMax;
+                        this.IncludeRange = holdPercentMax / 100;
                 }
                 else
                 {
                     double holdPercentMax = this.IncludeRange;
                     if (Double.TryParse(value, out holdPercentMax))
-                        this.IncludeRange = holdPercentMax;
+                        this.IncludeRange = holdPercentMax / 100;
                 }
             }
         }
