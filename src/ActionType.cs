@@ -11,6 +11,11 @@ namespace BradeBex.Poker
         Game                    = 0x000004,
         Player                  = 0x000008,
 
+        ActionGroup             = Group,
+        GroupedActionItem       = Child,
+        GameAction              = Game,
+        PlayerAction            = Player,
+
         PlayerBet               = 0x000018,
 
         DealHoleCards           = 0x000104,
@@ -24,6 +29,10 @@ namespace BradeBex.Poker
 
         ReturnChips             = 0x008008,
         CollectChips            = 0x010008,
+        Return                  = ReturnChips,
+        Win                     = CollectChips,
+
+        PlayerPostActionStart   = 0x100000,
 
         Fold                    = 0x100018,
         Check                   = 0x200018,
@@ -32,5 +41,9 @@ namespace BradeBex.Poker
         Raise                   = 0x1000018,
         RaiseTo                 = 0x2000018,
         Push                    = 0x4000018,
+        All                     = 0x4000000,
+        All_In                  = All,
+
+        TypeMask                = PlayerBet,
     }
 }

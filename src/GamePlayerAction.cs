@@ -407,7 +407,7 @@ namespace BradeBex.Poker
                     // this really was a check
                     Type = ActionType.Check;
                     if (amtToCall < StartingStack + Amount)
-                        Amount = amtToCall - StartingStack;
+                        Amount = 0;
                     else
                         Amount = StartingStack;
                 }

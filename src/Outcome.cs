@@ -182,7 +182,7 @@ namespace BradeBex.Poker
                 {
                     if (node.Player.Index != _winnerIndex )
                     {
-                        if (PlayerActionTreeNode.PlayerActionType.Fold < node.ActionType &&
+                        if (ActionType.Fold < node.ActionType &&
                             secondMaxContribution < node.ContributionToPot)
                         {
                             secondPlayerIndex = node.Player.Index;
@@ -339,9 +339,9 @@ namespace BradeBex.Poker
                     // do nothing world depth
                 }
                 else if (node.IsHeroNode
-                    && PlayerActionTreeNode.PlayerActionType.Call < node.ActionType)
+                    && ActionType.Call < node.ActionType)
                 {
-                    if (PlayerActionTreeNode.PlayerActionType.Fold < node.ActionType)
+                    if (ActionType.Fold < node.ActionType)
                     {
                         if (maxContribution < node.ContributionToPot)
                             maxContribution = node.ContributionToPot;

@@ -24,6 +24,7 @@ using BradeBex.Localization;
 using BradeBex.OpponentModel;
 using BradeBex.General;
 using BradeBex.General.Interfaces;
+using GameFlags = BradeBex.Poker.Game.GameFlags;
 
 
 namespace BradeBex.Poker
@@ -212,7 +213,7 @@ namespace BradeBex.Poker
             {
                 IAction action = actions[i];
                 
-                if ((ActionType.Bet == (action.Type & ActionType.Bet) || (ActionType.Raise == (action.Type & ActionType.Raise))) && ((IPlayerAction)action).Player == this)
+                if ((ActionType.PlayerBet == (action.Type & ActionType.PlayerBet) || ActionType.None == action.Type) && ((IPlayerAction)action).Player == this)
                 {
                     ret = i;
                     break;
@@ -432,7 +433,9 @@ namespace BradeBex.Poker
                 {
                     Player opp = this.Game.Players[i];
 
-                    if (opp.Index < heroIndex)
+                    if (opp == this)
+                        continue;
+                    else if (opp.Index < heroIndex)
                     {
                         // Relies on ActionType ordering, where every type above Fold is an action
                         // that stays in the hand.
@@ -482,7 +485,7 @@ namespace BradeBex.Poker
                     {
                         IPlayerAction playerAction = action as IPlayerAction;
 
-                        if ((ActionType.Bet == (playerAction.Type & ActionType.Bet)) || (ActionType.Raise == (playerAction.Type & ActionType.Raise)))
+                        if (ActionType.PlayerBet == (playerAction.Type & ActionType.PlayerBet) || ActionType.None == playerAction.Type)
                         {
                             if (null == playerAction.Player)
                                 Console.WriteLine();
@@ -542,7 +545,7 @@ namespace BradeBex.Poker
                     {
                         IPlayerAction playerAction = action as IPlayerAction;
 
-                        if ((ActionType.Bet == (playerAction.Type & ActionType.Bet)) || (ActionType.Raise == (playerAction.Type & ActionType.Raise)))
+                        if (ActionType.PlayerBet == (playerAction.Type & ActionType.PlayerBet) || ActionType.None == playerAction.Type)
                         {
                             if (playerAction.Player.Name == Name)
                             {
