@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using BradeBex.General;
+using BradeBex.Localization;
 using System.ComponentModel;
 
 namespace BradeBex.Poker
@@ -21,21 +22,21 @@ namespace BradeBex.Poker
             List<string> allRanks = new List<string>();
             if (context.Instance is QuizHeroOptions)
             {
-                allRanks.Add(MiscUtil.GetEnumDescription(QuizHeroOptions.HeroPositionEnum.Any));
+                allRanks.Add(Resources.GetString("Quiz_HeroPosition_" + QuizHeroOptions.HeroPositionEnum.Any));
                 if (4 <= QuizOptions.Instance.MaximumPlayerCount)
-                    allRanks.Add(MiscUtil.GetEnumDescription(QuizHeroOptions.HeroPositionEnum.UnderTheGun));
+                    allRanks.Add(Resources.GetString("Quiz_HeroPosition_" + QuizHeroOptions.HeroPositionEnum.UnderTheGun));
                 if (6 <= QuizOptions.Instance.MaximumPlayerCount)
-                    allRanks.Add(MiscUtil.GetEnumDescription(QuizHeroOptions.HeroPositionEnum.Early));
+                    allRanks.Add(Resources.GetString("Quiz_HeroPosition_" + QuizHeroOptions.HeroPositionEnum.Early));
                 if (8 <= QuizOptions.Instance.MaximumPlayerCount)
-                    allRanks.Add(MiscUtil.GetEnumDescription(QuizHeroOptions.HeroPositionEnum.Middle));
+                    allRanks.Add(Resources.GetString("Quiz_HeroPosition_" + QuizHeroOptions.HeroPositionEnum.Middle));
                 if (6 <= QuizOptions.Instance.MaximumPlayerCount)
-                    allRanks.Add(MiscUtil.GetEnumDescription(QuizHeroOptions.HeroPositionEnum.Late));
+                    allRanks.Add(Resources.GetString("Quiz_HeroPosition_" + QuizHeroOptions.HeroPositionEnum.Late));
                 if (5 <= QuizOptions.Instance.MaximumPlayerCount)
-                    allRanks.Add(MiscUtil.GetEnumDescription(QuizHeroOptions.HeroPositionEnum.CutOff));
+                    allRanks.Add(Resources.GetString("Quiz_HeroPosition_" + QuizHeroOptions.HeroPositionEnum.CutOff));
                 if (3 <= QuizOptions.Instance.MaximumPlayerCount)
-                    allRanks.Add(MiscUtil.GetEnumDescription(QuizHeroOptions.HeroPositionEnum.Button));
-                allRanks.Add(MiscUtil.GetEnumDescription(QuizHeroOptions.HeroPositionEnum.SmallBlind));
-                allRanks.Add(MiscUtil.GetEnumDescription(QuizHeroOptions.HeroPositionEnum.BigBlind));
+                    allRanks.Add(Resources.GetString("Quiz_HeroPosition_" + QuizHeroOptions.HeroPositionEnum.Button));
+                allRanks.Add(Resources.GetString("Quiz_HeroPosition_" + QuizHeroOptions.HeroPositionEnum.SmallBlind));
+                allRanks.Add(Resources.GetString("Quiz_HeroPosition_" + QuizHeroOptions.HeroPositionEnum.BigBlind));
             }
             return new StandardValuesCollection(allRanks.ToArray());
         }

@@ -44,7 +44,7 @@ namespace BradeBex.Poker
             IPokerSite pokerSite = PokerSiteManager.Instance.GetPokerSite(QuizOptions.Instance.PokerSiteName);
             TournamentStructure tournamentStructure = pokerSite.GetTournamentStructure(QuizOptions.Instance.TournamentStructureName);
 
-            names.Add(Resources.GetString(Resources.Key._OtherNone));
+            names.Add(Resources.GetString(Resources.Key.TournamentStructure_LevelAutoSelect));
 
             int maximumLevel = quizOptions.MaximumAllowableBigBlind;
 

@@ -962,7 +962,7 @@ namespace BradeBex.Poker
           player.FirstAction.Type = ActionType.Fold;
           player.FirstAction.Amount = 0;
         }
-        else if (5 * betAmount >= (int)effectiveStackInBigBlinds)
+        else if (5 * ChipsToBigBlinds(betAmount) >= effectiveStackInBigBlinds)
         {
           if (mayPush)
           {
@@ -979,7 +979,7 @@ namespace BradeBex.Poker
             player.FirstAction.Amount = 0;
           }
         }
-        else if (10 * betAmount >= (int)effectiveStackInBigBlinds)
+        else if (10 * ChipsToBigBlinds(betAmount) >= effectiveStackInBigBlinds)
         {
           if (mayPush && 0.5 < s_random.NextDouble())
           {

@@ -129,6 +129,8 @@ namespace BradeBex.Poker
             dest.MinimumPlayerCount = src.MinimumPlayerCount;
             dest.ReviewMode = src.ReviewMode;
             dest.StackRoundOff = src.StackRoundOff;
+            dest.PokerSiteName = src.PokerSiteName;
+            dest.TournamentStructureName = src.TournamentStructureName;
         }
 
         /// <summary>
@@ -528,8 +530,8 @@ namespace BradeBex.Poker
 
                 TournamentStructure tournamentStructure = pokerSite.GetTournamentStructure(Instance.TournamentStructureName);
                 int totalChips = tournamentStructure.ChipCount * tournamentStructure.PlayerCount;
-                int maxPlayerStack = (QuizHeroOptions.Instance.MaximumStackSize +
-                                        ((MinimumPlayerCount - 1) * QuizOpponentOptions.Instance.MaximumStackSize));
+                int maxPlayerStack = (QuizHeroOptions.Instance.MinimumStackSize +
+                                        ((MinimumPlayerCount - 1) * QuizOpponentOptions.Instance.MinimumStackSize));
                 if(0 == maxPlayerStack)
                     return int.MaxValue;
 
