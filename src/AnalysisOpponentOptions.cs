@@ -53,8 +53,7 @@ namespace BradeBex.Poker
 		private static AnalysisOpponentOptions _instance = null;
 		/// <summary>
 		/// Loads once, on first use. Any exception while locating, opening or parsing the file is
-		/// swallowed and leaves a new object. In that object the first three options hold false, 0
-		/// and null, because DefaultValue attributes do not set fields.
+		/// swallowed and leaves a new object, whose fields start at their DefaultValue.
 		/// </summary>
 		public static AnalysisOpponentOptions Instance
 		{
@@ -106,9 +105,9 @@ namespace BradeBex.Poker
 		/// Backing fields of the first three options. The range fields are declared beside their
 		/// properties.
 		/// </summary>
-		bool _empiricalOpponentModel;
-		double _opponentLooseness;
-		string _defaultOpponentModelName;
+		bool _empiricalOpponentModel = true;
+		double _opponentLooseness = 1.0;
+		string _defaultOpponentModelName = "Average";
 
 		public AnalysisOpponentOptions()
 		{

@@ -18,9 +18,9 @@ namespace BradeBex.Poker
 		}
 
 		/// <summary>
-		/// Uses the given folder if it exists, otherwise the FullTiltPoker folder under Program
-		/// Files, and remembers that one. Errors are ignored and a trailing backslash is always
-		/// added, so finding neither folder returns just "\".
+		/// Uses the options' folder, else the given one, if it exists, otherwise the FullTiltPoker
+		/// folder under Program Files, and remembers that one. Errors are ignored and a trailing
+		/// separator is always added, so finding neither folder returns just the separator.
 		/// </summary>
 		public override string AppFolder
 		{
@@ -30,11 +30,13 @@ namespace BradeBex.Poker
 
 				try
 				{
+					if (Directory.Exists(FullTiltOptions.Instance.ApplicationFolder))
+						_appFolder = FullTiltOptions.Instance.ApplicationFolder;
 					if (String.Empty != _appFolder && Directory.Exists(_appFolder))
 						appFolder = _appFolder;
 					else
 					{
-						string tempFolder = System.Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles) + "\\FullTiltPoker\\";
+						string tempFolder = Path.Combine(System.Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles), "FullTiltPoker") + Path.DirectorySeparatorChar;
 						if (Directory.Exists(tempFolder))
 						{
 							appFolder = tempFolder;
@@ -46,7 +48,7 @@ namespace BradeBex.Poker
 				{
 				}
 
-				if (!appFolder.EndsWith("\\")) appFolder += "\\";
+				if (!appFolder.EndsWith(Path.DirectorySeparatorChar.ToString())) appFolder += Path.DirectorySeparatorChar;
 				return appFolder;
 			}
 		}

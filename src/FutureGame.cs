@@ -57,6 +57,12 @@ namespace BradeBex.Poker
             _parentOutcome = parentOutcome;
             _playerActionTree = null;
 
+            // the next hand has no actions yet: keep the blinds, drop the copied actions
+            SmallBlind = ActualSmallBlind;
+            BigBlind = ActualBigBlind;
+            foreach (List<IAction> actions in Actions)
+                actions.Clear();
+
             HeroPlayerName = parentOutcome.ParentGame.Hero.Name;
 
             // adds the future stack to the player list

@@ -454,6 +454,7 @@ namespace BradeBex.Poker
             _tournament = null;
             _lastError = string.Empty;
             _playerActionTree = null;
+            _userDefinedHandRanges.Clear();
         }
 
         /// <summary>
@@ -543,74 +544,192 @@ namespace BradeBex.Poker
 
         #region Analysis
 
+        /// <summary>
+        /// Bit of AnalysisWarningFlags: a branch holding at least 10% of the hands was cut off.
+        /// </summary>
+        public const int ANALYSISWARNING_SignificantBranchPruned = 0x2;
+
+        private Hashtable _futureGameOpponentModelNames = new Hashtable();
+        private Dictionary<string, HandRange> _userDefinedHandRanges = new Dictionary<string, HandRange>();
+        private Stack<Dictionary<string, HandRange>> _savedUserDefinedHandRanges = new Stack<Dictionary<string, HandRange>>();
+
+        /// <summary>
+        /// Built on first use once there is a hero, dropped by ResetAnalysis.
+        /// </summary>
         public virtual PlayerActionTree PlayerActionTree
         {
-            get { throw new NotImplementedException(); }
-            set { throw new NotImplementedException(); }
+            get
+            {
+                if (null == _playerActionTree && null != Hero)
+                {
+                    if (FutureGame.IsQualified(this))
+                        _flags |= GameFlags.PossibleFutureGame;
+                    SetPayouts();
+                    _playerActionTree = new PlayerActionTree(this);
+                    _playerActionTree.Initialize();
+                }
+                return _playerActionTree;
+            }
+            set { _playerActionTree = value; }
         }
 
+        /// <summary>
+        /// Success when the hero's own action goes the way of the recommendation (push or call
+        /// against fold or check).
+        /// </summary>
         public virtual StatusDefs Status
         {
-            get { throw new NotImplementedException(); }
+            get
+            {
+                ActionType recommendation = Recommendation;
+                if (ActionType.None == recommendation)
+                    return StatusDefs.None;
+                return ((ActionType.Call <= Hero.FirstAction.Type) == (ActionType.Call <= recommendation)) ? StatusDefs.Success : StatusDefs.Error;
+            }
         }
 
+        /// <summary>
+        /// Push (or call) when pushing gains at least the hero's edge over folding, else fold (or
+        /// check); None when the hand cannot be analysed.
+        /// </summary>
         public virtual ActionType Recommendation
         {
-            get { throw new NotImplementedException(); }
+            get
+            {
+                if (!CanAnalyze)
+                    return ActionType.None;
+
+                double edge = Math.Round(EquityPush - EquityFold, 4, MidpointRounding.AwayFromZero);
+                if (edge >= Math.Round(Hero.HeroEdge, 4, MidpointRounding.AwayFromZero))
+                    return Hero.AllowPush ? ActionType.Push : ActionType.Call;
+                return Hero.AllowCheck ? ActionType.Check : ActionType.Fold;
+            }
         }
 
         public virtual Hashtable FutureGameOpponentModelNames
         {
-            get { throw new NotImplementedException(); }
+            get { return _futureGameOpponentModelNames; }
         }
 
+        /// <summary>
+        /// How many future hands deep this game is; 0 for a played hand.
+        /// </summary>
         public virtual int RecursionLevel
         {
-            get { throw new NotImplementedException(); }
+            get { return 0; }
         }
 
+        /// <summary>
+        /// The probability of reaching this hand at all.
+        /// </summary>
         public virtual double GlobalProbability
         {
-            get { throw new NotImplementedException(); }
+            get { return 1.0; }
         }
 
+        /// <summary>
+        /// Drops the action tree with every range, outcome and future game it has worked out.
+        /// </summary>
         public virtual void ClearCache()
         {
+            ResetAnalysis();
         }
 
         public virtual HandRange GetUserDefinedHandRange(string path)
         {
-            throw new NotImplementedException();
+            HandRange handRange;
+            return _userDefinedHandRanges.TryGetValue(path, out handRange) ? handRange : null;
         }
 
+        /// <summary>
+        /// The hero's equity if it pushes now: a share of the prize pool, or chips in chip-equity
+        /// mode.
+        /// </summary>
         public double EquityPush
         {
-            get { throw new NotImplementedException(); }
+            get { return ComputeEquity(PlayerActionTree.ViewFilter.Push); }
         }
 
+        /// <summary>
+        /// The hero's equity if it folds now.
+        /// </summary>
         public double EquityFold
         {
-            get { throw new NotImplementedException(); }
+            get { return ComputeEquity(PlayerActionTree.ViewFilter.Fold); }
+        }
+
+        private double ComputeEquity(PlayerActionTree.ViewFilter viewMode)
+        {
+            PlayerActionTree tree = PlayerActionTree;
+            if (null == tree)
+                return 0.0;
+
+            SetPayouts();
+            PlayerActionTree.ViewFilter oldViewMode = tree.ViewMode;
+            tree.ViewMode = viewMode;
+            try
+            {
+                return tree.Equity;
+            }
+            finally
+            {
+                tree.ViewMode = oldViewMode;
+            }
+        }
+
+        /// <summary>
+        /// The outcomes' ICM reads the payouts of the tournament's structure from ICM.
+        /// </summary>
+        private void SetPayouts()
+        {
+            TournamentStructure structure = (null != _tournament) ? _tournament.TournamentStructure : null;
+            if (null != structure)
+            {
+                ICM.Payouts = structure.Payouts;
+                ICM.ChipPayout = structure.ChipPayout;
+            }
         }
 
         public bool CanAnalyze
         {
-            get { throw new NotImplementedException(); }
+            get { return Error.None == AnalysisError; }
         }
 
         public Error AnalysisError
         {
-            get { throw new NotImplementedException(); }
+            get
+            {
+                if (null == Hero)
+                    return Error.NoHero;
+                if (0 == (GameFlags.ChipEquityMode & _flags))
+                {
+                    TournamentStructure structure = (null != _tournament) ? _tournament.TournamentStructure : null;
+                    if (null == structure || 0 == structure.Payouts.Length)
+                        return Error.NoTournamentStructure;
+                }
+                if (!Hero.AllowPush && !Hero.AllowCall)
+                    return Error.HeroCannotAct;
+                return Error.None;
+            }
         }
 
         public int AnalysisWarningFlags
         {
-            get { throw new NotImplementedException(); }
+            get
+            {
+                PlayerActionTree tree = PlayerActionTree;
+                return (null != tree && tree.SignificantBranchPruned) ? ANALYSISWARNING_SignificantBranchPruned : 0;
+            }
         }
 
+        /// <summary>
+        /// Gives the hero a hand of the class ("AKs") and returns by how much pushing it beats
+        /// folding beyond the hero's edge: above 0 the hand is a push.
+        /// </summary>
         public double AnalyzeHand(string hand)
         {
-            throw new NotImplementedException();
+            Hero.HoleCards = DeckUtil.StringToCards(hand);
+            return EquityPush - EquityFold - Hero.HeroEdge;
         }
 
         public void ResetAnalysis()
@@ -631,32 +750,43 @@ namespace BradeBex.Poker
 
         public PlayerActionTreeNode FindOpenPlayerActionNode(Player player)
         {
-            throw new NotImplementedException();
+            PlayerActionTree tree = PlayerActionTree;
+            return (null != tree) ? tree.FindOpenPlayerActionNode(player) : null;
         }
 
         public PlayerActionTreeNode FindCallPlayerActionNode(Player player)
         {
-            throw new NotImplementedException();
+            PlayerActionTree tree = PlayerActionTree;
+            return (null != tree) ? tree.FindCallHeroPlayerActionNode(player) : null;
         }
 
+        /// <summary>
+        /// Sets the hand range of the node with this path (see PlayerActionTreeNode.Path); null
+        /// clears it.
+        /// </summary>
         public void SetUserDefinedHandRange(string path, HandRange handRange)
         {
-            throw new NotImplementedException();
+            if (null == handRange)
+                _userDefinedHandRanges.Remove(path);
+            else
+                _userDefinedHandRanges[path] = handRange;
+            ClearCache();
         }
 
         public void ClearUserDefinedHandRange(string path)
         {
-            throw new NotImplementedException();
+            SetUserDefinedHandRange(path, null);
         }
 
         public void SaveUserDefinedHandRanges()
         {
-            throw new NotImplementedException();
+            _savedUserDefinedHandRanges.Push(new Dictionary<string, HandRange>(_userDefinedHandRanges));
         }
 
         public void RestoreUserDefinedHandRanges()
         {
-            throw new NotImplementedException();
+            _userDefinedHandRanges = _savedUserDefinedHandRanges.Pop();
+            ClearCache();
         }
 
         #endregion

@@ -56,6 +56,11 @@ namespace BradeBex.Poker
 		{ 
 			get; 
 		}
+
+		string DefaultTournamentStructure
+		{
+			get;
+		}
 		#endregion
 
 		#region Hand History

@@ -23,11 +23,13 @@ namespace BradeBex.Poker
                 string appFolder = string.Empty;
                 try
                 {
+                    if (Directory.Exists(PartyOptions.Instance.ApplicationFolder))
+                        _appFolder = PartyOptions.Instance.ApplicationFolder;
                     if (string.Empty != _appFolder && Directory.Exists(_appFolder))
                         appFolder = _appFolder;
                     else
                     {
-                        string autoSearchFolder = Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles) + "\\PartyGaming\\Party\\";
+                        string autoSearchFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles), Path.Combine("PartyGaming", "Party")) + Path.DirectorySeparatorChar;
                         if (Directory.Exists(autoSearchFolder))
                         {
                             appFolder = autoSearchFolder;
@@ -39,8 +41,8 @@ namespace BradeBex.Poker
                 {
                 }
 
-                if (!appFolder.EndsWith("\\"))
-                    appFolder += "\\";
+                if (!appFolder.EndsWith(Path.DirectorySeparatorChar.ToString()))
+                    appFolder += Path.DirectorySeparatorChar;
                 return appFolder;
             }
         }

@@ -1185,7 +1185,7 @@ namespace BradeBex.Poker
                 // When this player is first to act, an empty action is returned instead of null,
                 // so callers can read StreetAmount directly.
                 if (null == max)
-                    max = new GamePlayerAction();
+                    max = new GamePlayerAction(this, ActionType.None, 0);
 
                 return max;
             }

@@ -222,10 +222,10 @@ namespace BradeBex.Poker
             else
                 includeRange = EstimateCallRange( pusherNode );
 
-            if( includeRange < AnalysisOpponentOptions.Instance.OpponentCall1RangeMin )
-                return AnalysisOpponentOptions.Instance.OpponentCall1RangeMin;
-            else if( includeRange > AnalysisOpponentOptions.Instance.OpponentCall1RangeMax )
-                return AnalysisOpponentOptions.Instance.OpponentCall1RangeMax;
+            if( includeRange < 0.01 * AnalysisOpponentOptions.Instance.OpponentCall1RangeMin )
+                return 0.01 * AnalysisOpponentOptions.Instance.OpponentCall1RangeMin;
+            else if( includeRange > 0.01 * AnalysisOpponentOptions.Instance.OpponentCall1RangeMax )
+                return 0.01 * AnalysisOpponentOptions.Instance.OpponentCall1RangeMax;
 
             if( 0 >= HandRankingManager.Instance.CurrentHandRanking.ToHandRank( includeRange ) )
             {
@@ -939,7 +939,7 @@ namespace BradeBex.Poker
             for( int i = playerIndex + 1; i < heroIndex; ++i )
             {
                 Player player = game.Players[ i ];
-                if( ( i > heroIndex || ( i < heroIndex && ActionType.None < player.FirstAction.Type ) ) &&
+                if( ( i > heroIndex || ( i < heroIndex && ActionType.Fold < player.FirstAction.Type ) ) &&
                     !IsPreviouslyAllIn( player.Name ) )
                 {
                     PlayerActionTreeNode child = new PlayerActionTreeNode( PlayerActionTree, player, ActionType.Push, player.Stack, ViewFilter );
@@ -972,7 +972,7 @@ namespace BradeBex.Poker
                 for( int i = 0; i < playerIndex && i < heroIndex; ++i )
                 {
                     Player player = game.Players[ i ];
-                    if( ActionType.None < player.FirstAction.Type && !IsPreviouslyAllIn( player.Name ) )
+                    if( ActionType.Fold < player.FirstAction.Type && !IsPreviouslyAllIn( player.Name ) )
                     {
                         PlayerActionTreeNode child = new PlayerActionTreeNode( PlayerActionTree, player, ActionType.Push, player.Stack, ViewFilter );
 

@@ -189,6 +189,7 @@ namespace BradeBex.Poker
 				sql.Append(TableNames.poker_site.ToString());
 				sql.Append(",");
 				sql.Append(TableNames.tournament.ToString());
+				sql.Append(" WHERE " + TableNames.tournament.ToString() + "." + pokerSiteIDFieldName + "=" + TableNames.poker_site.ToString() + ".id");
 				sql.Append(";");
 
                 List<ListFilterItem> filterItems = new List<ListFilterItem>();
@@ -472,17 +473,17 @@ namespace BradeBex.Poker
 			sql.Append("INSERT INTO import_tournament VALUES (");
 			sql.Append(tournament.ID);
 			sql.Append(",");
+			sql.Append((int)tournament.SourceID);
+			sql.Append(",");
 			sql.Append((int)tournament.PokerSite.ID);
 			sql.Append(",'");
 			sql.Append(DatabaseUtil.ToDatabaseString(tournament.Name));
 			sql.Append("',");
-			sql.Append(tournament.ParsedFileID);
-			sql.Append(",");
 			sql.Append(tournament.Hero.ID);
 			sql.Append(",");
-			sql.Append(tournament.TournamentStructure.ID);
+			sql.Append(GetTournamentStructure(tournament.PokerSite.Name, tournament.TournamentStructureName).ID);
 			sql.Append(",");
-			sql.Append(tournament.EntryFeeID);
+			sql.Append(GetTournamentEntryFeeID(tournament.EntryFeePrizePool, tournament.EntryFeeRake));
 			sql.Append(",");
 			sql.Append(tournament.KeywordID);
 			sql.Append(",");
@@ -497,11 +498,7 @@ namespace BradeBex.Poker
 			sql.Append(DatabaseUtil.ToDatabaseDate(tournament.Date));
 			sql.Append(",");
 			sql.Append(DatabaseUtil.ToDatabaseTime(tournament.StartTime));
-			sql.Append(",");
-			sql.Append(DatabaseUtil.ToDatabaseDateTime(tournament.StartTime));
-			sql.Append(",'");
-			sql.Append(DatabaseUtil.ToDatabaseString(tournament.Notes));
-			sql.Append("');");
+			sql.Append(",0);");
 			return sql;
 		}
 
@@ -586,7 +583,7 @@ namespace BradeBex.Poker
 
 		private void LoadGames(Tournament tournament)
 		{
-			tournament.Games = new List<Game>();
+			tournament.Games.Clear();
 
 			StringBuilder sql = new StringBuilder("SELECT * FROM ");
 			sql.Append(TableNames.game.ToString());
@@ -684,7 +681,7 @@ namespace BradeBex.Poker
 			sql.Append(game.Index);
 			sql.Append(",'");
 			sql.Append(DatabaseUtil.ToDatabaseString(game.Name));
-			sql.Append("',");
+			sql.Append("',0,");
 			sql.Append(game.Hero.ID);
 			sql.Append(",");
 			sql.Append(game.SmallBlindPlayer.ID);
@@ -713,19 +710,15 @@ namespace BradeBex.Poker
 			sql.Append(",");
             sql.Append((int)game.Status);
 			sql.Append(",");
-            sql.Append(DeckUtil.CardStringToID(game.BoardCards[0]));
+            sql.Append(0 < game.BoardCards.Count ? DeckUtil.CardStringToID(game.BoardCards[0]) : 0);
 			sql.Append(",");
-            sql.Append(DeckUtil.CardStringToID(game.BoardCards[1]));
+            sql.Append(1 < game.BoardCards.Count ? DeckUtil.CardStringToID(game.BoardCards[1]) : 0);
 			sql.Append(",");
-            sql.Append(DeckUtil.CardStringToID(game.BoardCards[2]));
+            sql.Append(2 < game.BoardCards.Count ? DeckUtil.CardStringToID(game.BoardCards[2]) : 0);
 			sql.Append(",");
-            sql.Append(DeckUtil.CardStringToID(game.BoardCards[3]));
+            sql.Append(3 < game.BoardCards.Count ? DeckUtil.CardStringToID(game.BoardCards[3]) : 0);
 			sql.Append(",");
-            sql.Append(DeckUtil.CardStringToID(game.BoardCards[4]));
-			sql.Append(",");
-			sql.Append(game.Tournament.ParsedFileID);
-            sql.Append(",");
-            sql.Append(game.FileOffset);
+            sql.Append(4 < game.BoardCards.Count ? DeckUtil.CardStringToID(game.BoardCards[4]) : 0);
 			sql.Append(");");
 		}
 
@@ -782,9 +775,11 @@ namespace BradeBex.Poker
                 sql.Append(player.ID.ToString());
                 sql.Append(",'");
                 sql.Append(DatabaseUtil.ToDatabaseString(player.Name));
+                sql.Append("','");
+                sql.Append(DatabaseUtil.ToDatabaseString(player.Name.ToLower()));
                 sql.Append("',");
                 sql.Append((int)player.Game.Tournament.PokerSite.ID);
-                sql.Append(",0,'');");
+                sql.Append(",0);");
 			}
 
 			// Add the entry to the game player table, add the link to
@@ -799,7 +794,11 @@ namespace BradeBex.Poker
 			sql.Append(player.Stack);
 			sql.Append(",");
 			sql.Append(player.HoleCardsID);
-			sql.Append(",");
+			sql.Append(",'");
+			sql.Append(DatabaseUtil.ToDatabaseString(player.HoleCards[0]));
+			sql.Append("','");
+			sql.Append(DatabaseUtil.ToDatabaseString(player.HoleCards[1]));
+			sql.Append("',");
 			sql.Append(player.AmountWon);
 			sql.Append(");");
 		}
@@ -1077,6 +1076,8 @@ namespace BradeBex.Poker
 		{
 			get
 			{
+				if(null == _instance)
+					_instance = new PokerDatabase();
 				return _instance;
 			}
 		}
@@ -1126,10 +1127,23 @@ namespace BradeBex.Poker
 			_newSchema = null;
 			_existingTables = null;
 			_existingFields = null;
+			_tournamentCache = null;
+			_playerIDs = null;
+			_nextGameID = _nextParsedFileID = _nextPlayerID = _nextTournamentID = _nextTournamentEntryFeeID = 0;
+			_pokerSiteNames = null;
+			_tournamentStructures = null;
+			_tournamentEntryFees = null;
+			Data.PokerDataManager.Instance.Reset();
 
 			OpenDatabase();
 			if(null == _database)
 				return;
+
+			if(clearDatabaseFirst)
+			{
+				ReadExistingSchema();
+				DropExistingTables();
+			}
 
             XmlDocument doc = new XmlDocument();
             using (StringReader sr = new StringReader(Properties.Resources.PokerDatabase_Schema))
@@ -1143,12 +1157,13 @@ namespace BradeBex.Poker
 
         private void InitializeSystemTables()
         {
+            InitializeSystemHoleCardTable();
         }
 
         private void InitializeSystemHoleCardTable()
         {
-            if (_database.TableExists("system_hole_cards")
-                || 169 != _database.QueryInt("SELECT count('id') FROM system_hole_cards;", 0))
+            if (!_database.TableExists("system_hole_cards")
+                || 169 == _database.QueryInt("SELECT count('id') FROM system_hole_cards;", 0))
                 return;
             StringBuilder sql = new StringBuilder();
             for (int index = 1; index <= 169; index++)
@@ -1585,7 +1600,7 @@ namespace BradeBex.Poker
 					if((int)payoutRow[FieldNames.id.ToString()] != payoutID)
 						continue;
 
-					paidEquity.Add((double)(int)payoutRow[FieldNames.equity.ToString()]);
+					paidEquity.Add(0.01 * (int)payoutRow[FieldNames.equity.ToString()]);
 				}
 
 				tournamentStructure.Payouts = (double[])paidEquity.ToArray(typeof(double));
@@ -1697,6 +1712,7 @@ namespace BradeBex.Poker
             finally
             {
             }
+			UpdateParsedFile(@file);
 			return true;
 		}
 
@@ -1753,7 +1769,7 @@ namespace BradeBex.Poker
 
                 StringBuilder sql = GetImportQuery(tournament);
 
-                Database.Execute(sql.ToString());
+                result = Database.Execute(sql.ToString());
 
                 log.DebugFormat("Import returns {0}", result.ToString());
             }
@@ -1761,6 +1777,7 @@ namespace BradeBex.Poker
             {
                 log.Warn(e.Message);
                 log.Warn(e.StackTrace);
+                result = false;
             }
 
             return result;
@@ -1911,6 +1928,7 @@ namespace BradeBex.Poker
 
 			InitializeFileWatcher(folderInfo);
 			_watchedFolders[path] = folderInfo;
+			SaveWatchedFolders();
 			return true;
 		}
 
@@ -1925,6 +1943,7 @@ namespace BradeBex.Poker
 			folderInfo.FileWatcher.Changed -= new System.IO.FileSystemEventHandler(FileWatcher_Changed);
 
 			_watchedFolders.Remove(path);
+			SaveWatchedFolders();
 
 			return true;
 		}
@@ -1952,10 +1971,20 @@ namespace BradeBex.Poker
 				if(fileName.StartsWith(path, StringComparison.CurrentCultureIgnoreCase))
 				{
 					rootPath = path;
+					_watchedFolders[path].LastParsed = DateTime.Now;
+					SaveWatchedFolders();
 					break;
 				}
 			}
 			return rootPath;
+		}
+
+		private void SaveWatchedFolders()
+		{
+			WatchFolders.Instance.WatchedFolderInfosAsStrings = new List<string>();
+			foreach(string folderInfo in SerializedWatchedFolders())
+				WatchFolders.Instance.WatchedFolderInfosAsStrings.Add(folderInfo);
+			WatchFolders.Instance.Save();
 		}
 
 		private void AddFilesToImport(string rootFolder, DateTime lastParsed)

@@ -63,6 +63,13 @@ namespace BradeBex.Poker
 			get{return _options.Visible;}
 		}
         /// <summary>
+        /// Name of the structure to use when a tournament names none
+        /// </summary>
+        public string DefaultTournamentStructure
+        {
+            get{return _options.DefaultTournamentStructure;}
+        }
+        /// <summary>
         /// Search for the folder containing hand histories for the
         /// specified userID
         /// </summary>
@@ -70,7 +77,17 @@ namespace BradeBex.Poker
         /// <returns></returns>
         public string[] GetHandHistoryFolders(string userID)
         {
-            return null;
+            if (string.Empty == HandHistoryFolder)
+                return new string[0];
+            string folder = Path.Combine(HandHistoryFolder, userID);
+            if (!Directory.Exists(folder))
+                return new string[0];
+
+            List<string> folders = new List<string>(Directory.GetDirectories(folder, "*", SearchOption.AllDirectories));
+            folders.Insert(0, folder);
+            string[] result = folders.ToArray();
+            SortFolders(result);
+            return result;
         }
         /// <summary>
         /// Search for the folder ids containing hand histories for the
@@ -80,7 +97,10 @@ namespace BradeBex.Poker
         /// <returns></returns>
         public string[] GetHandHistoryFolderIDs(string userID)
         {
-            return null;
+            string[] folders = GetHandHistoryFolders(userID);
+            for (int i = 0; i < folders.Length; i++)
+                folders[i] = Path.GetFileName(folders[i].TrimEnd(Path.DirectorySeparatorChar));
+            return folders;
         }
 		/// <summary>
 		/// Gets all available tournament structures
@@ -187,7 +207,13 @@ namespace BradeBex.Poker
         /// </summary>
         public virtual string AppFolder
         {
-            get{return string.Empty;}
+            get
+            {
+                string folder = _options.ApplicationFolder;
+                if (string.Empty != folder && !folder.EndsWith(Path.DirectorySeparatorChar.ToString()))
+                    folder += Path.DirectorySeparatorChar;
+                return folder;
+            }
         }
         /// <summary>
         /// Icon name to display
@@ -229,7 +255,7 @@ namespace BradeBex.Poker
                     if(app.Contains("HandHistory"))
                         folder = app;
                     else
-                        folder = app + "HandHistory\\";
+                        folder = Path.Combine(app, "HandHistory") + Path.DirectorySeparatorChar;
 
                     if(!Directory.Exists(folder))
                         // hand history folder doesn't exist
@@ -264,7 +290,7 @@ namespace BradeBex.Poker
                     int i = 0;
                     foreach(string s in subdirs)
                     {
-                        int n = s.LastIndexOf('\\');
+                        int n = s.LastIndexOf(Path.DirectorySeparatorChar);
                         if(s.Length > n)
                             ids[i] = s.Substring(n+1);
                         i++;
@@ -297,7 +323,7 @@ namespace BradeBex.Poker
                     if(string.Empty == HandHistoryFolder)
                         return false;
 
-                    string folder = HandHistoryFolder + userID + "\\";
+                    string folder = Path.Combine(HandHistoryFolder, userID);
                     string[] hhFiles = Directory.GetFiles(folder);
                     return (null != hhFiles && 0 < hhFiles.Length);
                 }

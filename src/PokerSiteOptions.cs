@@ -1,6 +1,8 @@
 using BradeBex.Localization;
 using BradeBex.General;
+using System;
 using System.ComponentModel;
+using System.IO;
 using System.Xml.Serialization;
 using log4net;
 using System.Collections.Generic;
@@ -41,6 +43,7 @@ namespace BradeBex.Poker
 
         public void Save()
         {
+            WatchFolders.Instance.Save();
         }
 
         private static void Copy(PokerSiteOptions dest, PokerSiteOptions src)
@@ -59,12 +62,28 @@ namespace BradeBex.Poker
 
     public class WatchFolders
     {
+        private static readonly ILog log = LogManager.GetLogger(typeof(WatchFolders));
+
         public static WatchFolders Instance
         {
             get
             {
                 if (null == _instance)
-                    _instance = new WatchFolders();
+                {
+                    try
+                    {
+                        string path = FileUtil.GetOptionsFilePath(typeof(WatchFolders).Name);
+                        if (File.Exists(path))
+                        {
+                            using (StreamReader fs = new StreamReader(path))
+                                _instance = new XmlSerializer(typeof(WatchFolders)).Deserialize(fs) as WatchFolders;
+                        }
+                    }
+                    catch (Exception) { }
+
+                    if (null == _instance)
+                        _instance = new WatchFolders();
+                }
                 return _instance;
             }
             set { _instance = value; }
@@ -81,6 +100,19 @@ namespace BradeBex.Poker
         {
             get { return _watchedFolderInfosAsStrings; }
             set { _watchedFolderInfosAsStrings = value; }
+        }
+
+        public void Save()
+        {
+            try
+            {
+                using (StreamWriter fs = new StreamWriter(FileUtil.GetOptionsFilePath(typeof(WatchFolders).Name)))
+                    new XmlSerializer(typeof(WatchFolders)).Serialize(fs, this);
+            }
+            catch (Exception ex)
+            {
+                log.Warn(ex.Message);
+            }
         }
     }
 }

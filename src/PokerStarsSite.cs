@@ -23,11 +23,13 @@ namespace BradeBex.Poker
 
                 try
                 {
+                    if (Directory.Exists(PokerStarsOptions.Instance.ApplicationFolder))
+                        _appFolder = PokerStarsOptions.Instance.ApplicationFolder;
                     if (string.Empty == _appFolder || false == Directory.Exists(_appFolder))
                     {
                         // search the local drive
                         string drv = System.Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles);
-                        string top = drv + @"\PokerStars\";
+                        string top = Path.Combine(drv, "PokerStars") + Path.DirectorySeparatorChar;
                         if (Directory.Exists(top))
                         {
                             folder = top;
@@ -41,8 +43,8 @@ namespace BradeBex.Poker
                 catch (Exception) { }
 
                 // add trailing slash
-                if (!folder.EndsWith("\\"))
-                    folder += "\\";
+                if (!folder.EndsWith(Path.DirectorySeparatorChar.ToString()))
+                    folder += Path.DirectorySeparatorChar;
 
                 return folder;
             }

@@ -188,7 +188,7 @@ namespace BradeBex.Poker
         #endregion
 
         #region StructureName
-        private string _tournamentStructureName = "FullTable";
+        private string _tournamentStructureName = "Full Table";
 
         /// <summary>
         /// The name of the structure to use to base the quiz on

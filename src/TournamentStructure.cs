@@ -320,6 +320,7 @@ namespace BradeBex.Poker
                 _playerCount = src.PlayerCount;
                 _chipCount = src.ChipCount;
                 _startingTableCount = src.StartingTableCount;
+                _chipPayout = src.ChipPayout;
 			    _userDefined = src.UserDefined;
                 _matchTable = (Hashtable) src._matchTable.Clone();
                 _payouts = new double[src.Payouts.Length];
@@ -476,13 +477,14 @@ namespace BradeBex.Poker
 		public XmlElement ToElement( XmlDocument doc)
 		{
 		    XmlElement elemStructure = doc.CreateElement(XmlUtil.Elem.structure.ToString());
-		    // The site goes out as netContext and the name as label; the constructor looks for
-		    // siteName first, then netContext.
+		    // The site goes out as netContext; the constructor looks for siteName first, then
+		    // netContext.
 		    elemStructure.SetAttribute(XmlUtil.Attr.netContext.ToString(), SiteName);
-            elemStructure.SetAttribute(XmlUtil.Attr.label.ToString(), Name);
+            elemStructure.SetAttribute(XmlUtil.Attr.name.ToString(), Name);
             elemStructure.SetAttribute(XmlUtil.Attr.playerCount.ToString(), PlayerCount.ToString());
             elemStructure.SetAttribute(XmlUtil.Attr.chipCount.ToString(), ChipCount.ToString());
 		    elemStructure.SetAttribute("startingTableCount", StartingTableCount.ToString());
+		    elemStructure.SetAttribute("chipPayout", (100 * ChipPayout).ToString());
 		    XmlElement elemPayouts = doc.CreateElement(XmlUtil.Elem.payouts.ToString());
             foreach( double payout in Payouts)
             {

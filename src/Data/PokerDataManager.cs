@@ -36,6 +36,17 @@ namespace BradeBex.Poker.Data
     {
     }
 
+    /// <summary>
+    /// Forgets the ids read from the database, for a database opened anew.
+    /// </summary>
+    public void Reset()
+    {
+      _nextTournamentID = 0;
+      _nextGameID = 0;
+      _nextPlayerID = 0;
+      _playerIDCache.Clear();
+    }
+
     public bool ImportFile(string file)
     {
       log.DebugFormat("file={0}", file);
@@ -342,7 +353,7 @@ namespace BradeBex.Poker.Data
       sql.Append("',");
       sql.Append(tournament.Hero.ID);
       sql.Append(",");
-      sql.Append(tournament.TournamentStructure.ID);
+      sql.Append(PokerDatabase.Instance.GetTournamentStructure(tournament.PokerSite.Name, tournament.TournamentStructureName).ID);
       sql.Append(",");
       sql.Append(tournament.EntryFeeID);
       sql.Append(",");

@@ -17,6 +17,10 @@ namespace BradeBex.Poker.Data {
         [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
         public partial class import_hand_historyRowChangeEvent : global::System.EventArgs {
 
+            private import_hand_historyRow eventRow;
+
+            private global::System.Data.DataRowAction eventAction;
+
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
             public import_hand_historyRowChangeEvent(import_hand_historyRow row, global::System.Data.DataRowAction action) {
                 this.eventRow = row;

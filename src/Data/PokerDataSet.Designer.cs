@@ -333,7 +333,7 @@ namespace BradeBex.Poker.Data {
             }
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            public import_gameRow Addimport_gameRow(int id, import_tournamentRow parentimport_tournamentRowByimport_tournament_import_game, int sort_index, string name, import_hand_historyRow parentimport_hand_historyRowByimport_hand_history_import_game, int hero_id, int small_blind_player_id, int big_blind_player_id, int small_blind, int big_blind, int ante, short player_count, int hero_stack, int start_time, short hero_position, short hero_hole_cards_id, short previous_action_id, short hero_action_id, short status_id, short board_card_0_id, short board_card_1_id, short board_card_2_id, short board_card_3_id, short board_card_4_id) {
+            public import_gameRow Addimport_gameRow(int id, import_tournamentRow parentimport_tournamentRowByimport_tournament_import_game, int sort_index, string name, import_hand_historyRow parentimport_hand_historyRowByimport_hand_history_import_game, int hero_id, int small_blind_player_id, int big_blind_player_id, int small_blind, int big_blind, int ante, short player_count, int hero_stack, int start_time, short hero_position, short hero_hole_cards_id, int previous_action_id, int hero_action_id, short status_id, short board_card_0_id, short board_card_1_id, short board_card_2_id, short board_card_3_id, short board_card_4_id) {
                 import_gameRow rowimport_gameRow = ((import_gameRow)(this.NewRow()));
                 object[] columnValuesArray = new object[] {
                         id,
@@ -459,47 +459,8 @@ namespace BradeBex.Poker.Data {
                 base.Columns.Add(this.columnduration);
                 this.Constraints.Add(new global::System.Data.UniqueConstraint("import_tournament_primary_key", new global::System.Data.DataColumn[] {
                                 this.columnid}, true));
-                this.Constraints.Add(new global::System.Data.UniqueConstraint("import_player_index_source", new global::System.Data.DataColumn[] {
-                                this.columnsource_id}, false));
-                this.Constraints.Add(new global::System.Data.UniqueConstraint("import_tournament_index_site_id", new global::System.Data.DataColumn[] {
-                                this.columnsite_id}, false));
-                this.Constraints.Add(new global::System.Data.UniqueConstraint("import_tournament_index_name", new global::System.Data.DataColumn[] {
-                                this.columnname}, false));
-                this.Constraints.Add(new global::System.Data.UniqueConstraint("import_tournament_index_hero_id", new global::System.Data.DataColumn[] {
-                                this.columnhero_id}, false));
-                this.Constraints.Add(new global::System.Data.UniqueConstraint("import_tournament_index_structure_id", new global::System.Data.DataColumn[] {
-                                this.columnstructure_id}, false));
-                this.Constraints.Add(new global::System.Data.UniqueConstraint("import_tournament_index_entry_fee_id", new global::System.Data.DataColumn[] {
-                                this.columnentry_fee_id}, false));
-                this.Constraints.Add(new global::System.Data.UniqueConstraint("import_tournament_index_keyword_id", new global::System.Data.DataColumn[] {
-                                this.columnkeyword_id}, false));
-                this.Constraints.Add(new global::System.Data.UniqueConstraint("import_tournament_index_amount_won", new global::System.Data.DataColumn[] {
-                                this.columnamount_won}, false));
-                this.Constraints.Add(new global::System.Data.UniqueConstraint("import_tournament_index_player_count", new global::System.Data.DataColumn[] {
-                                this.columnplayer_count}, false));
-                this.Constraints.Add(new global::System.Data.UniqueConstraint("import_tournament_index_finish", new global::System.Data.DataColumn[] {
-                                this.columnfinish}, false));
-                this.Constraints.Add(new global::System.Data.UniqueConstraint("import_tournament_index_start_date", new global::System.Data.DataColumn[] {
-                                this.columnstart_date}, false));
-                this.Constraints.Add(new global::System.Data.UniqueConstraint("import_tournament_index_start_time", new global::System.Data.DataColumn[] {
-                                this.columnstart_time}, false));
-                this.Constraints.Add(new global::System.Data.UniqueConstraint("import_tournament_index_duration", new global::System.Data.DataColumn[] {
-                                this.columnduration}, false));
                 this.columnid.AllowDBNull = false;
                 this.columnid.Unique = true;
-                this.columnsource_id.Unique = true;
-                this.columnsite_id.Unique = true;
-                this.columnname.Unique = true;
-                this.columnhero_id.Unique = true;
-                this.columnstructure_id.Unique = true;
-                this.columnentry_fee_id.Unique = true;
-                this.columnkeyword_id.Unique = true;
-                this.columnamount_won.Unique = true;
-                this.columnplayer_count.Unique = true;
-                this.columnfinish.Unique = true;
-                this.columnstart_date.Unique = true;
-                this.columnstart_time.Unique = true;
-                this.columnduration.Unique = true;
             }
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]

@@ -4,8 +4,8 @@
  * built from that element. The cached document and path are shared state that LoadFile keeps
  * consistent. A chain of private methods fills one Game passed by reference: the game element
  * hands off its general data (start time and seated players) and its rounds, the blind round sets
- * blind amounts and posters, and the preflop round records first actions and the hero's hole
- * cards.
+ * blinds, their posters and posts, and the preflop round records its actions and the hero's hole
+ * cards. Parse joins the chain for each tournament element under the root.
  */
 using System;
 using System.Collections.Generic;
@@ -43,17 +43,83 @@ namespace BradeBex.Poker.Parsers
             m_doc = null;
         }
 
+        private List<TournamentStructure> m_tournamentStructures = new List<TournamentStructure>();
+
+        /// <summary>
+        /// The format belongs to no site.
+        /// </summary>
         public string SiteID
         {
             get
             {
-                return String.Empty;
+                return PokerSiteID.Unknown.ToString();
             }
         }
 
-        public bool Parse(string file, ref List<Tournament> tournaments) { return false; }
+        /// <summary>
+        /// Reads each Tournament element under the root: its general element (buy-in and hero),
+        /// then its game elements. A game that does not read is logged and skipped; true when any
+        /// game was read.
+        /// </summary>
+        public bool Parse(string file, ref List<Tournament> tournaments)
+        {
+            m_doc = null;
+            if (!LoadFile(file))
+                return false;
+
+            List<Tournament> parsed = new List<Tournament>();
+            foreach (XmlNode node in m_doc.DocumentElement.ChildNodes)
+            {
+                XmlElement elemTournament = node as XmlElement;
+                if (null == elemTournament || XmlUtil.Elem.Tournament.ToString() != elemTournament.Name)
+                    continue;
+
+                Tournament tournament = new Tournament();
+                tournament.Name = elemTournament.GetAttribute("id");
+                tournament.PokerSiteID = PokerSiteID.Unknown;
+                string buyIn = String.Empty;
+                string heroPlayerID = String.Empty;
+                foreach (XmlNode child in elemTournament.ChildNodes)
+                {
+                    XmlElement elem = child as XmlElement;
+                    if (null != elem && "general" == elem.Name)
+                    {
+                        ParseGeneralElement(ref buyIn, ref heroPlayerID, elem);
+                        string[] fee = buyIn.Split('+');
+                        int amount;
+                        if (int.TryParse(fee[0], out amount))
+                            tournament.EntryFeePrizePool = amount;
+                        if (1 < fee.Length && int.TryParse(fee[1], out amount))
+                            tournament.EntryFeeRake = amount;
+                    }
+                    else if (null != elem && "game" == elem.Name)
+                    {
+                        try
+                        {
+                            Game game = new Game();
+                            game.Tournament = tournament;
+                            game.HeroPlayerName = heroPlayerID;
+                            ParseGameElement(ref game, elem);
+                            tournament.Games.Add(game);
+                        }
+                        catch (Exception e)
+                        {
+                            log.WarnFormat("{0}: game {1} skipped: {2}", file, elem.GetAttribute("gamecode"), e.Message);
+                        }
+                    }
+                }
+                if (0 < tournament.Games.Count)
+                    parsed.Add(tournament);
+            }
+            tournaments.AddRange(parsed);
+            return 0 < parsed.Count;
+        }
+
+        /// <summary>
+        /// The format carries no tournament results.
+        /// </summary>
         public bool ParseSummaries(string file, ref List<TournamentSummary> tournamentSummaries) { return false; }
-        public List<TournamentStructure> TournamentStructures { get { return null; } }
+        public List<TournamentStructure> TournamentStructures { get { return m_tournamentStructures; } }
 
         /// <summary>
         /// Reuses the cached document when one is held for the same path, otherwise reads the file
@@ -245,10 +311,12 @@ namespace BradeBex.Poker.Parsers
                             case 1:
                                 game.SmallBlind = sum;
                                 game.SmallBlindPlayerName = name;
+                                game.Actions[0].Add(new GamePlayerAction(game.FindPlayerByName(name), ActionType.SmallBlind, 0, sum));
                                 break;
                             case 2:
                                 game.BigBlind = sum;
                                 game.BigBlindPlayerName = name;
+                                game.Actions[0].Add(new GamePlayerAction(game.FindPlayerByName(name), ActionType.BigBlind, 0, sum));
                                 break;
                         }
                         break;
@@ -281,24 +349,21 @@ namespace BradeBex.Poker.Parsers
                             firstPlayerName = name;
                         }
 
-                        // The player must already have been seated by ParsePlayersElement. A
-                        // player who acts again has FirstAction overwritten, so the last mapped
-                        // action wins. Types 5 and 6 both count as a raise, and other codes leave
-                        // the type unchanged.
+                        // The player must already have been seated by ParsePlayersElement. Each
+                        // mapped action is added to the preflop actions in document order. Types 5
+                        // and 6 both count as a raise, and other codes add nothing.
                         Player player = game.FindPlayerByName(name);
                         switch (type)
                         {
                             case 0:
-                                player.FirstAction.Type = ActionType.Fold;
+                                game.Actions[0].Add(new GamePlayerAction(player, ActionType.Fold, 0, sum));
                                 break;
                             case 3:
-                                player.FirstAction.Type = ActionType.Call;
+                                game.Actions[0].Add(new GamePlayerAction(player, ActionType.Call, 0, sum));
                                 break;
                             case 5:
-                                player.FirstAction.Type = ActionType.Raise;
-                                break;
                             case 6:
-                                player.FirstAction.Type = ActionType.Raise;
+                                game.Actions[0].Add(new GamePlayerAction(player, ActionType.Raise, 0, sum));
                                 break;
                         }
                         break;

@@ -17,6 +17,7 @@ namespace BradeBex.Poker.Parsers
 		private const string ROOT_ELEMENT = "Root";
 		private string _file = string.Empty;
 		private XmlDocument _doc = null;
+		private List<TournamentStructure> _tournamentStructures = new List<TournamentStructure>();
 		#endregion
 
 		protected XmlParserBase()
@@ -36,7 +37,7 @@ namespace BradeBex.Poker.Parsers
 		{
 			get 
 			{ 
-				return null;
+				return _tournamentStructures;
 			}
 		}
 
@@ -52,7 +53,15 @@ namespace BradeBex.Poker.Parsers
 		#endregion
 
 		#region Helpers
-        private bool Load( string file )
+		/// <summary>
+		/// The document of the last successful load
+		/// </summary>
+		protected XmlDocument Document
+		{
+			get { return _doc; }
+		}
+
+        protected bool Load( string file )
         {
             if ( null == _doc || file != _file )
             {
@@ -77,7 +86,7 @@ namespace BradeBex.Poker.Parsers
             return ( null != _doc );
         }
 
-        private bool LoadWithoutRootElement( string file )
+        protected bool LoadWithoutRootElement( string file )
         {
             if ( null == _doc || file != _file )
             {
@@ -122,7 +131,7 @@ namespace BradeBex.Poker.Parsers
             return ( null != _doc );
         }
 
-		private static string TempFileName
+		protected static string TempFileName
 		{
 			get
 			{

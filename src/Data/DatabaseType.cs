@@ -1,0 +1,11 @@
+namespace BradeBex.Data
+{
+    /// <summary>
+    /// The database engine DatabaseOptions opens.
+    /// </summary>
+    public enum DatabaseType
+    {
+        SQLite,
+        PostgreSQL
+    }
+}
