@@ -44,6 +44,6 @@ namespace BradeBex.Poker
         All                     = 0x4000000,
         All_In                  = All,
 
-        TypeMask                = PlayerBet,
+        TypeMask                = Player,
     }
 }

@@ -547,6 +547,8 @@ namespace BradeBex.Poker
 
 				// Execute the query
 				Database.Execute(sql.ToString());
+				if(null != _tournamentCache)
+					_tournamentCache.Remove(tournamentID);
 			}
 			catch(Exception e)
 			{

@@ -169,15 +169,17 @@ namespace BradeBex.Data
         public void Initialize(XmlDocument schema)
         {
             lock (_locker)
-                Initialize(schema, new List<string>(GetNames(GetNamesQuery(false))), new List<string>(GetNames(GetNamesQuery(true))));
+                CreateSchema(schema);
         }
 
         #endregion
 
         #region Private Methods
 
-        private void Initialize(XmlDocument schema, List<string> tables, List<string> views)
+        private void CreateSchema(XmlDocument schema)
         {
+            List<string> tables = new List<string>(GetNames(GetNamesQuery(false)));
+            List<string> views = new List<string>(GetNames(GetNamesQuery(true)));
             Dictionary<string, List<string[]>> fields = new Dictionary<string, List<string[]>>();
             List<string[]> viewRows = new List<string[]>();
 
@@ -249,8 +251,10 @@ namespace BradeBex.Data
                             else
                                 values[i] = row[i];
                         }
-                        CreateCommand("INSERT INTO " + name + " VALUES (@p" + string.Join(",@p", GetIndices(row.Length)) + ");",
-                            transaction, values).ExecuteNonQuery();
+                        StringBuilder sql = new StringBuilder("INSERT INTO " + name + " VALUES (@p0");
+                        for (int i = 1; i < row.Length; i++)
+                            sql.Append(",@p" + i);
+                        CreateCommand(sql.Append(");").ToString(), transaction, values).ExecuteNonQuery();
                     }
                 }
                 transaction.Commit();
@@ -286,14 +290,6 @@ namespace BradeBex.Data
                     names.Add(reader.GetString(0));
             }
             return names.ToArray();
-        }
-
-        private static string[] GetIndices(int count)
-        {
-            string[] indices = new string[count];
-            for (int i = 0; i < count; i++)
-                indices[i] = i.ToString();
-            return indices;
         }
 
         /// <summary>

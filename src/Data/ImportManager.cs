@@ -129,7 +129,14 @@ namespace BradeBex.Poker.Data
 					if (_killThread)
 						return;
 
-					log.DebugFormat("import {0}, result={1}", file, PokerDataManager.Instance.ImportFile(file));
+					try
+					{
+						log.DebugFormat("import {0}, result={1}", file, PokerDataManager.Instance.ImportFile(file));
+					}
+					catch (Exception ex)
+					{
+						log.Warn(ex.Message);
+					}
 					_importedFiles[file] = lastWriteTime;
 					DatabaseOptions.Instance.DatabaseManager.Execute(
 						"DELETE FROM import_file WHERE path=@p0;" +

@@ -31,10 +31,5 @@ namespace BradeBex.Data
             get { return _selected; }
             set { _selected = value; }
         }
-
-        public override string ToString()
-        {
-            return _name;
-        }
     }
 }
