@@ -24,7 +24,7 @@ namespace BradeBex.Poker.Tests
             game.Ante = 10;
             int[] stacks = { 1500, 1500, 3000, 2000, 1200, 800 };
             for (int i = 0; i < stacks.Length; i++)
-                game.AddPlayer("P" + (i + 1), i + 1, stacks[i]);
+                game.AddPlayer(i + 1, "P" + (i + 1), i + 1, stacks[i]);
             game.HeroPlayerName = "P4";
             game.ButtonPlayerName = "P4";
             game.SmallBlindPlayerName = "P5";
@@ -134,6 +134,18 @@ namespace BradeBex.Poker.Tests
             Assert.Equal("  P2 (1500-10 Push 1490)", lines[1]);
             Assert.Equal("  P3 (3000-10 Call 1490)", lines[2]);
             Assert.Equal("  P6 (800-110)", lines[5]);
+
+            game.Tournament = new Tournament { PokerSiteID = PokerSiteID.PokerStars, TournamentStructureName = "Full Table" };
+            System.Data.DataTable table = new System.Data.DataTable();
+            table.Columns.AddRange(Player.DataColumns);
+            System.Data.DataRow pusher = game.FindPlayerByName("P2").ToDataRow(table);
+            Assert.Equal("P2", pusher[(int)Player.DataColumnName.Name]);
+            Assert.Equal("1500", pusher[(int)Player.DataColumnName.Stack].ToString());
+            Assert.Equal("Push 1490", pusher[(int)Player.DataColumnName.Action]);
+            double equity = double.Parse(pusher[(int)Player.DataColumnName.Equity].ToString());
+            Assert.InRange(equity, 0.05, 0.2);
+            System.Data.DataRow bigBlind = game.FindPlayerByName("P6").ToDataRow(table);
+            Assert.Equal(DBNull.Value, bigBlind[(int)Player.DataColumnName.Action]);
         }
 
         [Fact]
