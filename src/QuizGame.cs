@@ -865,7 +865,7 @@ namespace BradeBex.Poker
                   previousActionCorrect = true;
                 break;
               case QuizOpponentOptions.OpponentPreviousActionEnum.LimpRaiseOrFold: // no push
-                if (ActionType.Call == Players[i].FirstAction.Type || ActionType.Raise == Players[i].FirstAction.Type)
+                if (ActionType.Call == Players[i].FirstAction.Type || ActionType.Raise == Players[i].FirstAction.Type || ActionType.RaiseTo == Players[i].FirstAction.Type)
                   previousActionCorrect = true;
                 break;
               case QuizOpponentOptions.OpponentPreviousActionEnum.PushOrFold: // no limp
@@ -873,7 +873,7 @@ namespace BradeBex.Poker
                   previousActionCorrect = true;
                 break;
               case QuizOpponentOptions.OpponentPreviousActionEnum.RaiseOrFold: // no limp
-                if (ActionType.Raise == Players[i].FirstAction.Type)
+                if (ActionType.Raise == Players[i].FirstAction.Type || ActionType.RaiseTo == Players[i].FirstAction.Type)
                   previousActionCorrect = true;
                 break;
             }
