@@ -198,8 +198,8 @@ namespace BradeBex.Poker
         }
 
         /// <summary>
-        /// Scans the given street's action list for the first action whose type carries the Bet or
-        /// Raise flag bit and whose player is this instance, compared by reference. Returns that
+        /// Scans the given street's action list for the first betting action (fold, check, call, bet,
+        /// raise or push, or a None placeholder) whose player is this instance, compared by reference. Returns that
         /// position in the list, or -1 if there is none. Every matching action is cast to
         /// IPlayerAction.
         /// </summary>
@@ -467,9 +467,9 @@ namespace BradeBex.Poker
         }
 
         /// <summary>
-        /// Walks the first street's bet and raise actions and matches players by name, not by
-        /// reference. While doing so it records the largest amount bet by anyone else. Never
-        /// returns null, and each read rescans the list.
+        /// Walks the first street's betting actions and None placeholders and matches players by
+        /// name, not by reference. While doing so it records the largest amount bet by anyone else.
+        /// Never returns null, and each read rescans the list.
         /// </summary>
         public IPlayerAction FirstAction
         {
@@ -528,7 +528,7 @@ namespace BradeBex.Poker
         }
 
         /// <summary>
-        /// The player's second bet or raise on the first street. Returns null when the player has
+        /// The player's second betting action on the first street. Returns null when the player has
         /// fewer than two; fndAction only marks that the first one has been seen.
         /// </summary>
         public IPlayerAction SecondAction
