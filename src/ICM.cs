@@ -139,7 +139,7 @@ namespace BradeBex.Poker
                 HIT_COUNT++;
                 return result;
             }
-            else if (_minStackCount > stacks.Length)
+            else if (FastICM && _minStackCount > stacks.Length)
             {
                 return 0;
             }

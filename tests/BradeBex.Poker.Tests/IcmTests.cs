@@ -42,6 +42,25 @@ namespace BradeBex.Poker.Tests
         }
 
         [Fact]
+        public void ExactModeAfterAFastCallOnManyStacksIsExact()
+        {
+            ICM.Payouts = new double[] { 0.5, 0.3, 0.2 };
+            try
+            {
+                ICM.FastICM = true;
+                ICM.ComputeDollarEquity(new int[] { 1500, 1400, 1300, 1200, 1100, 1000, 900, 800, 700, 600 }, 0);
+                ICM.FastICM = false;
+                double[] expected = { 0.3525, 0.2858, 0.2111, 0.1506 };
+                for (int i = 0; i < 4; i++)
+                    Assert.Equal(expected[i], ICM.ComputeDollarEquity(new int[] { 4000, 2500, 1500, 1000 }, i), 4);
+            }
+            finally
+            {
+                ICM.FastICM = true;
+            }
+        }
+
+        [Fact]
         public void BiggerStackIsWorthMoreButLessThanItsChipShare()
         {
             ICM.Payouts = new double[] { 0.5, 0.3, 0.2 };
