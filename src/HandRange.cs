@@ -101,13 +101,13 @@ namespace BradeBex.Poker
             {
                 string excludeRange = String.Empty;
                 if (0.1 <= ExcludeRange)
-                    excludeRange = String.Format("{0}", (int)(ExcludeRange * 100));
+                    excludeRange = String.Format("{0}", (int)Math.Round(ExcludeRange * 100));
                 else if (0 < ExcludeRange)
                     excludeRange = String.Format("{0:0.0}", ExcludeRange * 100);
 
                 string includeRange = String.Empty;
                 if (0.1 <= IncludeRange)
-                    includeRange = String.Format("{0}", (int)(IncludeRange * 100));
+                    includeRange = String.Format("{0}", (int)Math.Round(IncludeRange * 100));
                 else if (0 < IncludeRange)
                     includeRange = String.Format("{0:0.0}", IncludeRange * 100);
 
@@ -454,9 +454,9 @@ namespace BradeBex.Poker
             for (int rowIndex = 0; rowIndex < DeckUtil.RANKS.Length; ++rowIndex)
             {
                 string suited = GetSuitedDescription(mask, rowIndex);
+                string unsuited = GetUnsuitedDescription(mask, rowIndex);
                 if (0 < suited.Length)
                 {
-                    string unsuited = GetUnsuitedDescription(mask, rowIndex);
                     if (0 < unsuited.Length)
                     {
                         // Check if suited is subset of unsuited, i.e. append suits
@@ -498,6 +498,8 @@ namespace BradeBex.Poker
                     else
                         sb.Append(String.Format(",{0}", suited));
                 }
+                else if (0 < unsuited.Length)
+                    sb.Append(String.Format(",{0}", unsuited));
             }
             return sb.ToString();
         }

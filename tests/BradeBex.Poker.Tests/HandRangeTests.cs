@@ -18,6 +18,9 @@ namespace BradeBex.Poker.Tests
             Assert.Equal("66+,AT+,A9s+,KJs+", range.LongDescription);
             Assert.Equal("All hands", new HandRange(1.0).LongDescription);
             Assert.Equal("No hands", new HandRange(0.0).LongDescription);
+
+            // a row of offsuit hands only
+            Assert.Equal("44,A3-A4,K8,K5s-K6s,Q9,Q8s,J9s", new HandRange(0.30, 0.25).LongDescription);
         }
 
         [Fact]
@@ -46,6 +49,9 @@ namespace BradeBex.Poker.Tests
 
             copy.StringValue = "25";
             Assert.Equal(0.25, copy.IncludeRange, 9);
+
+            range = new HandRange(0.29);
+            Assert.Equal("29", range.StringValue);
         }
 
         [Fact]
