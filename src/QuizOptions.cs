@@ -173,6 +173,8 @@ namespace BradeBex.Poker
                     if (value == pokerSiteName)
                     {
                         _pokerSiteName = pokerSite.Name;
+                        if (null == pokerSite.GetTournamentStructure(_tournamentStructureName))
+                            _tournamentStructureName = pokerSite.DefaultTournamentStructure;
                         break;
                     }
                 }

@@ -288,6 +288,28 @@ namespace BradeBex.Poker.Tests
         }
 
         [Fact]
+        public void SiteWithoutTheStructureTakesItsDefaultStructure()
+        {
+            QuizOptions quiz = QuizOptions.Instance.Copy();
+            QuizHeroOptions hero = QuizHeroOptions.Instance.Copy();
+            QuizOpponentOptions opponent = QuizOpponentOptions.Instance.Copy();
+            try
+            {
+                QuizOptions options = QuizOptions.Instance;
+                Enter(options, "PokerSiteNameString", PokerSiteManager.PokerSiteDisplayName("PokerStars"));
+                Enter(options, "TournamentStructureNameString", "Six Max");
+                Enter(options, "PokerSiteNameString", PokerSiteManager.PokerSiteDisplayName("Party"));
+                Assert.Equal("Full Table", options.TournamentStructureName);
+                Assert.NotEmpty(DropDown(options, "MinimumBlindLevel"));
+                Assert.NotEmpty(DropDown(options, "MaximumBlindLevel"));
+            }
+            finally
+            {
+                RestoreOptions(quiz, hero, opponent);
+            }
+        }
+
+        [Fact]
         public void OptionsNoHandCanMeetGiveNoGame()
         {
             QuizOptions quiz = QuizOptions.Instance.Copy();
