@@ -137,7 +137,7 @@ namespace BradeBex.Poker
             set { _previousAction = value; }
         }
 
-        [GlobalizedPropertyAttribute("Options_Name_QuizMinimumStackSize", Description = "Options_Description_QuizMinimumStackSize")]
+        [GlobalizedPropertyAttribute("Options_Name_QuizOpponentMinimumStackSize", Description = "Options_Description_QuizOpponentMinimumStackSize")]
         [PropertyOrder(20)]
         [DefaultValue(1)]
         public int MinimumStackSize
@@ -146,7 +146,7 @@ namespace BradeBex.Poker
             set { _minimumStackSize = value; }
         }
 
-        [GlobalizedPropertyAttribute("Options_Name_QuizMaximumStackSize", Description = "Options_Description_QuizMaximumStackSize")]
+        [GlobalizedPropertyAttribute("Options_Name_QuizOpponentMaximumStackSize", Description = "Options_Description_QuizOpponentMaximumStackSize")]
         [PropertyOrder(30)]
         [DefaultValue(100)]
         public int MaximumStackSize

@@ -310,6 +310,18 @@ namespace BradeBex.Poker.Tests
         }
 
         [Fact]
+        public void OpponentStackRowsDescribeTheOpponents()
+        {
+            PropertyDescriptorCollection heroRows = GridProperties(QuizHeroOptions.Instance);
+            PropertyDescriptorCollection opponentRows = GridProperties(QuizOpponentOptions.Instance);
+            foreach (string name in new[] { "MinimumStackSize", "MaximumStackSize" })
+            {
+                Assert.StartsWith("The opponents'", opponentRows[name].Description);
+                Assert.NotEqual(heroRows[name].Description, opponentRows[name].Description);
+            }
+        }
+
+        [Fact]
         public void OptionsNoHandCanMeetGiveNoGame()
         {
             QuizOptions quiz = QuizOptions.Instance.Copy();
