@@ -91,6 +91,26 @@ namespace BradeBex.Poker.Tests
         }
 
         [Fact]
+        public void ReadsFullTiltAnteLevelsAndSittingOutSeats()
+        {
+            // game | ante | seats | small blind, big blind | preflop actions
+            string[] expected =
+            {
+                "12345678901|25|Hero:3200 Bob:2450 Ann:4100 j-dog:1500|Bob Ann|Antes SmallBlind BigBlind Fold Push Fold Fold",
+                "12345679012|25|Hero:3575 Bob:2325 Ann:3875 j-dog:1475|Ann j-dog|Antes SmallBlind BigBlind Call Fold Fold Check",
+                "12345680123|25|Hero:3950 Bob:2300 Ann:3750 j-dog:1250|j-dog Hero|Antes SmallBlind BigBlind Fold Fold Push Call",
+            };
+            List<Tournament> tournaments = new List<Tournament>();
+            Assert.True(PokerSiteManager.Instance.Parse(DataFile("FullTiltAnte.txt"), ref tournaments));
+            Tournament tournament = Assert.Single(tournaments);
+            Assert.Equal(expected, tournament.Games.ConvertAll(g => string.Join("|", g.Name, g.Ante,
+                string.Join(" ", g.Players.ConvertAll(p => p.Name + ":" + p.Stack).ToArray()),
+                g.SmallBlindPlayerName + " " + g.BigBlindPlayerName, ActionTypes(g.Actions[0]))).ToArray());
+            Assert.Equal(4, ((ActionGroup)tournament.Games[0].Actions[0][0]).Items.Count);
+            Assert.Equal("Check Bet Fold", ActionTypes(tournament.Games[1].Actions[1]));
+        }
+
+        [Fact]
         public void RejectsAnotherSitesFileAndABrokenFile()
         {
             List<Tournament> tournaments = new List<Tournament>();
