@@ -14,6 +14,7 @@
  * Game.StartTime, Game.SmallBlind, Game.BigBlind, Game.Ante, Game.ButtonSeat, Game.ButtonName,
  * Game.Board, Player.Name, Player.Seat, Player.Stack, Player.HoleCards, Action.Amount,
  * Summary.Finish, Summary.AmountWon and Custom.* (handed to ParseCustomAttribute).
+ * Tournament.EntryFeePrizePool and Tournament.EntryFeeRake take the buy-in in whole units.
  */
 using System;
 using System.Collections.Generic;
@@ -280,6 +281,10 @@ namespace BradeBex.Poker.Parsers
 
                 Tournament tournament = new Tournament();
                 tournament.Name = hand["Tournament.Name"];
+                if (hand.ContainsKey("Tournament.EntryFeePrizePool"))
+                    tournament.EntryFeePrizePool = ToInt(hand["Tournament.EntryFeePrizePool"]);
+                if (hand.ContainsKey("Tournament.EntryFeeRake"))
+                    tournament.EntryFeeRake = ToInt(hand["Tournament.EntryFeeRake"]);
                 game.Tournament = tournament;
                 games.Add(game);
                 if (null != finish)

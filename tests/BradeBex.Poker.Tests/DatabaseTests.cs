@@ -381,5 +381,22 @@ namespace BradeBex.Poker.Tests
             Assert.Equal(new string[] { "game" }, changed);
             Assert.Equal(2, dataSet.import_tournament.Count);
         }
+
+        [Theory]
+        [InlineData(DatabaseType.SQLite)]
+        [InlineData(DatabaseType.PostgreSQL)]
+        public void ImportedTournamentHasTheEntryFeeOfItsHeader(DatabaseType type)
+        {
+            PokerDatabase database = Open(type);
+            string file = Path.GetTempFileName();
+            File.WriteAllText(file, File.ReadAllText(DataFile("PokerStars.txt")).Replace("$10+$1", "$20+$2"));
+            Assert.True(database.Import(file));
+            File.Delete(file);
+
+            Tournament loaded = Assert.Single(database.LoadTournaments(""));
+            Assert.Equal("20+2", loaded.EntryFeePrizePool + "+" + loaded.EntryFeeRake);
+            Assert.Contains(database.EntryFeeListFilterItems, delegate(ListFilterItem item) { return "20+2" == item.Name; });
+            Assert.DoesNotContain(database.EntryFeeListFilterItems, delegate(ListFilterItem item) { return "0+0" == item.Name; });
+        }
     }
 }

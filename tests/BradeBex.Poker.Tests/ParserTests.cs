@@ -21,17 +21,17 @@ namespace BradeBex.Poker.Tests
 
         /// <summary>
         /// Per site: file | site | tournament | games | first game: start, players, hero stack,
-        /// hero cards, blinds/ante, button, board cards, preflop action types.
+        /// hero cards, blinds/ante, button, board cards, preflop action types, entry fee.
         /// </summary>
         private static readonly string[] Expected =
         {
-            "PokerStars.txt|PokerStars|91234567|17410912345 17410934567|2008-05-04 21:42:10|3|6100|Ah Kd|150/300/0|Carl|5|SmallBlind BigBlind Push Fold Call",
-            "Party.txt|Party|45678901|7123456789 7123457890|2008-05-04 22:10:05|6|1230|Kh Kc|25/50/0|Hero|5|SmallBlind BigBlind Fold Call Fold RaiseTo Fold Fold Call",
-            "FullTilt.txt|FullTilt|65432100|6543210987 6543219876|2008-05-04 21:05:12|4|2940|Qs Qd|100/200/25|Hero|5|Antes SmallBlind BigBlind Fold Raise Fold Call",
-            "Bodog.txt|Bodog|5123456|2315789012 2315791234|2008-05-04 23:01:15|4|2310|Jh Jc|50/100/0|Ann|5|SmallBlind BigBlind Raise Fold Fold Call",
-            "Cereus.txt|Cereus|3456789|1987654321 1987659876|2008-05-05 19:44:02|5|3650|Td Tc|50/100/0|BOB|5|SmallBlind BigBlind Push Call Fold Fold Fold",
-            "Microgaming.txt|Microgaming|456789|3012345678 3012347777|2008-05-04 23:30:41|4|2875|Ac Qc|50/100/0|Ann|5|SmallBlind BigBlind Raise Fold Fold Call",
-            "Cake.txt|Cake|303|ABCD-123456 ABCD-123457|2008-05-05 00:12:44|3|4210|Kc Kh|100/200/0|Bob|5|SmallBlind BigBlind Raise Fold Raise Push Call",
+            "PokerStars.txt|PokerStars|91234567|17410912345 17410934567|2008-05-04 21:42:10|3|6100|Ah Kd|150/300/0|Carl|5|SmallBlind BigBlind Push Fold Call|10+1",
+            "Party.txt|Party|45678901|7123456789 7123457890|2008-05-04 22:10:05|6|1230|Kh Kc|25/50/0|Hero|5|SmallBlind BigBlind Fold Call Fold RaiseTo Fold Fold Call|10+1",
+            "FullTilt.txt|FullTilt|65432100|6543210987 6543219876|2008-05-04 21:05:12|4|2940|Qs Qd|100/200/25|Hero|5|Antes SmallBlind BigBlind Fold Raise Fold Call|10+1",
+            "Bodog.txt|Bodog|5123456|2315789012 2315791234|2008-05-04 23:01:15|4|2310|Jh Jc|50/100/0|Ann|5|SmallBlind BigBlind Raise Fold Fold Call|0+0",
+            "Cereus.txt|Cereus|3456789|1987654321 1987659876|2008-05-05 19:44:02|5|3650|Td Tc|50/100/0|BOB|5|SmallBlind BigBlind Push Call Fold Fold Fold|0+0",
+            "Microgaming.txt|Microgaming|456789|3012345678 3012347777|2008-05-04 23:30:41|4|2875|Ac Qc|50/100/0|Ann|5|SmallBlind BigBlind Raise Fold Fold Call|0+0",
+            "Cake.txt|Cake|303|ABCD-123456 ABCD-123457|2008-05-05 00:12:44|3|4210|Kc Kh|100/200/0|Bob|5|SmallBlind BigBlind Raise Fold Raise Push Call|0+0",
         };
 
         [Fact]
@@ -58,6 +58,7 @@ namespace BradeBex.Poker.Tests
                 Assert.Equal(e[9], game.ButtonPlayerName);
                 Assert.Equal(int.Parse(e[10]), game.BoardCards.Count);
                 Assert.Equal(e[11], ActionTypes(game.Actions[0]));
+                Assert.Equal(e[12], tournament.EntryFeePrizePool + "+" + tournament.EntryFeeRake);
 
                 // the importer's next step
                 foreach (Game g in tournament.Games)
