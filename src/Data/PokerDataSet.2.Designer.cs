@@ -42,17 +42,9 @@ namespace BradeBex.Poker.Data {
             }
         }
         
-        public delegate void import_fileRowChangeEventHandler(object sender, import_fileRowChangeEvent e);
-        
         public delegate void import_gameRowChangeEventHandler(object sender, import_gameRowChangeEvent e);
         
-        public delegate void import_game_actionRowChangeEventHandler(object sender, import_game_actionRowChangeEvent e);
-        
-        public delegate void import_game_playerRowChangeEventHandler(object sender, import_game_playerRowChangeEvent e);
-        
         public delegate void import_hand_historyRowChangeEventHandler(object sender, import_hand_historyRowChangeEvent e);
-        
-        public delegate void import_playerRowChangeEventHandler(object sender, import_playerRowChangeEvent e);
         
         public delegate void import_tournamentRowChangeEventHandler(object sender, import_tournamentRowChangeEvent e);
     }

@@ -363,7 +363,7 @@ namespace BradeBex.Poker.Tests
         public void PokerDataSetHoldsTheImportTablesWithTheirRows()
         {
             PokerDataSet dataSet = new PokerDataSet();
-            Assert.Equal(7, dataSet.Tables.Count);
+            Assert.Equal(3, dataSet.Tables.Count);
             List<string> changed = new List<string>();
             dataSet.import_game.import_gameRowChanged += delegate(object sender, PokerDataSet.import_gameRowChangeEvent e) { changed.Add(e.Row.name); };
 
