@@ -665,12 +665,17 @@ namespace BradeBex.Poker
 			foreach(Player player in game.Players)
 				AppendToImportQuery(sql, player);
 
-			// Add the game actions
+			// Add the game actions, each action group followed by its items
 			for(int i = 0; i < 4; i++)
 			{
-				List<IAction> streetActions = game.Actions[i];
-				for(int j = 0; j < streetActions.Count; j++)
-					AppendToImportQuery(sql, streetActions[j], i, j);
+				int actionIndex = 0;
+				foreach(IAction action in game.Actions[i])
+				{
+					AppendToImportQuery(sql, action, i, actionIndex++);
+					if(action is ActionGroup)
+						foreach(IAction item in ((ActionGroup)action).Items)
+							AppendToImportQuery(sql, item, i, actionIndex++);
+				}
 			}
 
 			// Insert the actual game
@@ -985,6 +990,10 @@ namespace BradeBex.Poker
 			query.Append(TableNames.game_action.ToString() + "." + FieldNames.action_index.ToString());
 			query.Append(";");
 
+			// The stored actions were validated before the import, validating them again would change them
+			foreach (Game game in tournament.Games)
+				game.Validate(string.Empty);
+
 			ArrayList actionList = _database.Query(query.ToString());
             ActionGroup actionGroup = null;
 			foreach(Hashtable action in actionList)
@@ -1014,7 +1023,10 @@ namespace BradeBex.Poker
                 }
                 else if ((ActionType.PlayerAction & actionType) == ActionType.PlayerAction)
                 {
-                    createdAction = new GamePlayerAction(player, actionType, streetIndex, betAmount);
+                    // the stored amount as validated, also of a fold or a push
+                    GamePlayerAction playerAction = new GamePlayerAction(player, actionType, streetIndex);
+                    playerAction.Amount = betAmount;
+                    createdAction = playerAction;
                 }
                 Debug.Assert(null != createdAction);
                 if ((ActionType.GroupedActionItem & actionType) == ActionType.GroupedActionItem)
@@ -1026,12 +1038,6 @@ namespace BradeBex.Poker
                 {
                     game.Actions[streetIndex].Add(createdAction);
                 }
-			}
-
-			foreach (Game game in tournament.Games)
-			{
-                Game g = game;
-				g.Validate(string.Empty);
 			}
 		}
 
@@ -1048,7 +1054,7 @@ namespace BradeBex.Poker
 		private void AppendToImportQuery(StringBuilder sql, IAction action,
 			int streetIndex, int actionIndex)
 		{
-            if ((ActionType.TypeMask & action.Type) != ActionType.TypeMask)
+            if ((ActionType.TypeMask & action.Type) != ActionType.TypeMask && ActionType.ActionGroup != action.Type)
 			    return;
 
             sql.Append("INSERT INTO import_game_action VALUES (");
@@ -1066,6 +1072,18 @@ namespace BradeBex.Poker
 			    sql.Append((int)gamePlayerAction.Type);
 			    sql.Append(",");
 			    sql.Append(gamePlayerAction.Amount);
+            }
+            else
+            {
+                // An action group has no player and no amount, its items follow it
+			    sql.Append(action.Game.ID);
+			    sql.Append(",0,");
+			    sql.Append(streetIndex);
+			    sql.Append(",");
+			    sql.Append(actionIndex);
+			    sql.Append(",");
+			    sql.Append((int)action.Type);
+			    sql.Append(",0");
             }
 			sql.Append(");");
 		}

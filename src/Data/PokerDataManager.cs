@@ -16,7 +16,8 @@ namespace BradeBex.Poker.Data
   {
     private static readonly ILog log = LogManager.GetLogger(typeof(PokerDataManager));
 
-    private const int PotActionCategory = 24;
+    // player actions: posts, antes and bets
+    private const int PotActionCategory = (int)ActionType.PlayerAction;
 
     private static PokerDataManager _instance = null;
     public static PokerDataManager Instance
@@ -58,8 +59,13 @@ namespace BradeBex.Poker.Data
       bool success = true;
       foreach(Tournament tournament in tournaments)
       {
+        // validate and number the games as PokerDatabase.Import does, the games are loaded back as validated
+        tournament.Games.RemoveAll(delegate(Game game) { return !game.Validate(file); });
+        for (int i = 0; i < tournament.Games.Count; i++)
+          tournament.Games[i].Index = i + 1;
+
         // save the data...
-        if( !ImportTournament( tournament ) ) 
+        if( 0 < tournament.Games.Count && !ImportTournament( tournament ) ) 
           success = false;
       }
       return success;
@@ -203,21 +209,22 @@ namespace BradeBex.Poker.Data
           AddPlayer(game, playerDataRow);
       }
 
-      // add the actions
-      foreach (DataRow actionDataRow in gameActionTable.Rows)
-      {
-        if (game.ID == (int)actionDataRow["game_id"])
-          AddAction(game, actionDataRow);
-      }
-
       game.Hero = game.FindPlayerByID((int)gameDataRow["hero_id"]);
       game.SmallBlindPlayerID = (int)gameDataRow["small_blind_player_id"];
       game.BigBlindPlayerID = (int)gameDataRow["big_blind_player_id"];
 
       // add the game...
       tournament.Games.Add(game);
+      bool valid = game.Validate(string.Empty);
 
-      return game.Validate(string.Empty);
+      // add the actions, stored as validated
+      foreach (DataRow actionDataRow in gameActionTable.Rows)
+      {
+        if (game.ID == (int)actionDataRow["game_id"])
+          AddAction(game, actionDataRow);
+      }
+
+      return valid;
     }
     public void AddPlayer(Game game, DataRow playerDataRow)
     {
@@ -233,13 +240,26 @@ namespace BradeBex.Poker.Data
       int amount = (int)actionDataRow["amount"];
 
       Player player = null;
+      List<IAction> actions = game.Actions[streetIndex];
+      if (ActionType.GroupedActionItem == (ActionType.GroupedActionItem & actionType))
+      {
+        // an item of the action group stored before it
+        actions = ((ActionGroup)actions[actions.Count - 1]).Items;
+      }
       if (0 < playerID && null != (player = game.FindPlayerByID(playerID)))
       {
-        game.Actions[streetIndex].Add(new GamePlayerAction(player, actionType, streetIndex, amount));
+        // the stored amount as validated, also of a fold or a push
+        GamePlayerAction playerAction = new GamePlayerAction(player, actionType, streetIndex);
+        playerAction.Amount = amount;
+        actions.Add(playerAction);
+      }
+      else if (ActionType.ActionGroup == actionType)
+      {
+        actions.Add(new ActionGroup(game));
       }
       else
       {
-        game.Actions[streetIndex].Add(new GameAction(game, actionType));
+        actions.Add(new GameAction(game, actionType));
       }
     }
 
@@ -381,12 +401,17 @@ namespace BradeBex.Poker.Data
       foreach (Player player in game.Players)
         AppendToImportQuery(sql, player);
 
-      // insert the actions
+      // insert the actions, each action group followed by its items
       for (int i = 0; i < 4; i++)
       {
-        List<IAction> actions = game.Actions[i];
-        for (int j = 0; j < actions.Count; j++)
-          AppendToImportQuery(sql, actions[j], i, j);
+        int actionIndex = 0;
+        foreach (IAction action in game.Actions[i])
+        {
+          AppendToImportQuery(sql, action, i, actionIndex++);
+          if (action is ActionGroup)
+            foreach (IAction item in ((ActionGroup)action).Items)
+              AppendToImportQuery(sql, item, i, actionIndex++);
+        }
       }
 
       // insert the gaime data
@@ -486,7 +511,7 @@ namespace BradeBex.Poker.Data
     }
     private void AppendToImportQuery(StringBuilder sql, IAction action, int streetIndex, int actionIndex)
     {
-      if( PotActionCategory != (PotActionCategory & (int)action.Type) )
+      if( PotActionCategory != (PotActionCategory & (int)action.Type) && ActionType.ActionGroup != action.Type )
         return; //  skip some data
 
       sql.Append("INSERT INTO import_game_action VALUES (");
@@ -515,7 +540,8 @@ namespace BradeBex.Poker.Data
         sql.Append(",");
         sql.Append(actionIndex);
         sql.Append(",");
-        sql.Append(action.Type);
+        sql.Append((int)action.Type);
+        sql.Append(",0");
       }
       sql.Append(");");
     }

@@ -164,6 +164,49 @@ namespace BradeBex.Poker.Tests
             Assert.Equal(0, Count("import_game") + Count("import_game_player") + Count("import_game_action"));
         }
 
+        /// <summary>
+        /// Players, stacks, posts, antes (in their group), actions and amounts, and the analysis.
+        /// </summary>
+        private static string Describe(Game game)
+        {
+            string text = string.Empty;
+            foreach (Player player in game.Players)
+                text += player.Name + " " + player.Stack + ", ";
+            foreach (List<IAction> street in game.Actions)
+            {
+                foreach (IAction action in street)
+                {
+                    ActionGroup group = action as ActionGroup;
+                    foreach (IPlayerAction playerAction in (null != group) ? group.Items : new List<IAction> { action })
+                        text += ((null != group) ? "grouped " : "") + playerAction.Player.Name + " " + playerAction.Type + " " + playerAction.Amount + ", ";
+                }
+            }
+            return text + string.Format("push {0} fold {1} {2}", game.EquityPush, game.EquityFold, game.Recommendation);
+        }
+
+        [Theory]
+        [InlineData(DatabaseType.SQLite)]
+        [InlineData(DatabaseType.PostgreSQL)]
+        public void GameLoadedBackOnEitherImportPathIsTheValidatedGame(DatabaseType type)
+        {
+            PokerDatabase database = Open(type);
+            string file = DataFile("PokerStarsAntes.txt");
+            Tournament parsed = Parse(file);
+            Assert.True(parsed.Games[0].Validate(file));
+            string expected = Describe(parsed.Games[0]);
+
+            Assert.True(database.Import(file));
+            Game back = Assert.Single(Assert.Single(database.LoadTournaments("")).Games);
+            Assert.Equal(expected, Describe(back));
+            Assert.Equal(1, back.Index);
+
+            database.Clear();
+            Assert.True(PokerDataManager.Instance.ImportFile(file));
+            back = Assert.Single(PokerDataManager.Instance.QueryTournament(database.GetTournamentID("PokerStars", parsed.Name)).Games);
+            Assert.Equal(expected, Describe(back));
+            Assert.Equal(1, back.Index);
+        }
+
         [Fact]
         public void FileThatGrewIsImportedAgainWithAllItsGames()
         {
