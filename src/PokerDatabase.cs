@@ -1766,6 +1766,9 @@ namespace BradeBex.Poker
             {
                 log.DebugFormat("Importing tournament {0}, game count={1}", tournament.Name, tournament.Games.Count);
 
+                // Take the next IDs from what the database holds now, PokerDataManager imports too
+                _nextTournamentID = _nextGameID = _nextPlayerID = 0;
+
                 // Get the tournament out of the database if it has already been written to it
                 int databaseTournamentID = GetTournamentID(tournament.PokerSite.Name, tournament.Name);
                 Tournament databaseTournament = null;

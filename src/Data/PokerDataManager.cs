@@ -74,6 +74,8 @@ namespace BradeBex.Poker.Data
     public bool ImportTournament(Tournament tournament)
     {
       log.DebugFormat("tournament={0}", tournament.Name);
+      // take the ids from what the database holds now, PokerDatabase imports too
+      Reset();
       int tournamentID = GetTournamentID(tournament.PokerSite.Name, tournament.Name);
       if (0 < tournamentID)
       {

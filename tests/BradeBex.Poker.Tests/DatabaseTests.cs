@@ -207,6 +207,33 @@ namespace BradeBex.Poker.Tests
             Assert.Equal(1, back.Index);
         }
 
+        [Theory]
+        [InlineData(DatabaseType.SQLite)]
+        [InlineData(DatabaseType.PostgreSQL)]
+        public void ImportPathsTakeTheirIdsFromWhatTheDatabaseHolds(DatabaseType type)
+        {
+            string third = Path.GetTempFileName();
+            File.WriteAllText(third, File.ReadAllText(DataFile("PokerStarsAntes.txt")).Replace("95555555", "95555556"));
+            try
+            {
+                Func<string, bool> manager = PokerDataManager.Instance.ImportFile;
+                Func<string, bool> database = PokerDatabase.Instance.Import;
+                foreach (Func<string, bool>[] imports in new Func<string, bool>[][] { new[] { manager, database, manager }, new[] { database, manager, database } })
+                {
+                    Open(type);
+                    Assert.True(imports[0](DataFile("PokerStars.txt")));
+                    Assert.True(imports[1](DataFile("PokerStarsAntes.txt")));
+                    Assert.True(imports[2](third));
+                    Assert.Equal(new int[] { 3, 4 }, new int[] { Count("import_tournament"), Count("import_game") });
+                    Assert.Equal(6, Count("import_player"));
+                }
+            }
+            finally
+            {
+                File.Delete(third);
+            }
+        }
+
         [Fact]
         public void FileThatGrewIsImportedAgainWithAllItsGames()
         {
