@@ -1733,6 +1733,8 @@ namespace BradeBex.Poker
             {
             }
 			UpdateParsedFile(@file);
+			if(0 < _changedTournaments.Count && null != TournamentsChanged)
+				TournamentsChanged(_changedTournaments.ToArray());
 			return true;
 		}
 
@@ -1793,6 +1795,8 @@ namespace BradeBex.Poker
                 StringBuilder sql = GetImportQuery(tournament);
 
                 result = Database.Execute(sql.ToString());
+                if (result)
+                    _changedTournaments.Add(tournament);
 
                 log.DebugFormat("Import returns {0}", result.ToString());
             }
@@ -2146,5 +2150,7 @@ namespace BradeBex.Poker
 		#endregion
 
 		public delegate void TournamentsChangedHandler(Tournament[] tournaments);
+
+		public event TournamentsChangedHandler TournamentsChanged;
     }
 }

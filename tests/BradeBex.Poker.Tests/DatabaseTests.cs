@@ -235,6 +235,28 @@ namespace BradeBex.Poker.Tests
         }
 
         [Fact]
+        public void ImportRaisesTournamentsChangedOnceWithTheTournamentsItStored()
+        {
+            PokerDatabase database = Open(DatabaseType.SQLite);
+            List<string> changes = new List<string>();
+            PokerDatabase.TournamentsChangedHandler handler = delegate(Tournament[] tournaments)
+            {
+                changes.Add(string.Join(",", Array.ConvertAll(tournaments, delegate(Tournament tournament) { return tournament.Name; })));
+            };
+            database.TournamentsChanged += handler;
+            try
+            {
+                Assert.True(database.Import(DataFile("PokerStars.txt")));
+                Assert.True(database.Import(DataFile("PokerStars.txt")));
+                Assert.Equal(new string[] { Parse(DataFile("PokerStars.txt")).Name }, changes);
+            }
+            finally
+            {
+                database.TournamentsChanged -= handler;
+            }
+        }
+
+        [Fact]
         public void FileThatGrewIsImportedAgainWithAllItsGames()
         {
             PokerDatabase database = Open(DatabaseType.SQLite);
