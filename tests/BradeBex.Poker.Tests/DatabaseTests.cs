@@ -256,6 +256,18 @@ namespace BradeBex.Poker.Tests
             }
         }
 
+        [Theory]
+        [InlineData(DatabaseType.SQLite)]
+        [InlineData(DatabaseType.PostgreSQL)]
+        public void ImportedGameHoldsHeroActionAndPreviousActionInTheirColumns(DatabaseType type)
+        {
+            PokerDatabase database = Open(type);
+            Assert.True(database.Import(DataFile("PokerStarsAntes.txt")));
+            System.Collections.Hashtable row = (System.Collections.Hashtable)Assert.Single(database.Database.Query("SELECT hero_action_id,previous_action_id FROM import_game;"));
+            Assert.Equal((int)ActionType.Push, row["hero_action_id"]);
+            Assert.Equal((int)ActionType.Raise, row["previous_action_id"]);
+        }
+
         [Fact]
         public void FileThatGrewIsImportedAgainWithAllItsGames()
         {
