@@ -164,6 +164,110 @@ namespace BradeBex.Poker.Tests
             Assert.Equal(0, Count("import_game") + Count("import_game_player") + Count("import_game_action"));
         }
 
+        /// <summary>
+        /// Players, stacks, posts, antes (in their group), actions and amounts, and the analysis.
+        /// </summary>
+        private static string Describe(Game game)
+        {
+            string text = string.Empty;
+            foreach (Player player in game.Players)
+                text += player.Name + " " + player.Stack + ", ";
+            foreach (List<IAction> street in game.Actions)
+            {
+                foreach (IAction action in street)
+                {
+                    ActionGroup group = action as ActionGroup;
+                    foreach (IPlayerAction playerAction in (null != group) ? group.Items : new List<IAction> { action })
+                        text += ((null != group) ? "grouped " : "") + playerAction.Player.Name + " " + playerAction.Type + " " + playerAction.Amount + ", ";
+                }
+            }
+            return text + string.Format("push {0} fold {1} {2}", game.EquityPush, game.EquityFold, game.Recommendation);
+        }
+
+        [Theory]
+        [InlineData(DatabaseType.SQLite)]
+        [InlineData(DatabaseType.PostgreSQL)]
+        public void GameLoadedBackOnEitherImportPathIsTheValidatedGame(DatabaseType type)
+        {
+            PokerDatabase database = Open(type);
+            string file = DataFile("PokerStarsAntes.txt");
+            Tournament parsed = Parse(file);
+            Assert.True(parsed.Games[0].Validate(file));
+            string expected = Describe(parsed.Games[0]);
+
+            Assert.True(database.Import(file));
+            Game back = Assert.Single(Assert.Single(database.LoadTournaments("")).Games);
+            Assert.Equal(expected, Describe(back));
+            Assert.Equal(1, back.Index);
+
+            database.Clear();
+            Assert.True(PokerDataManager.Instance.ImportFile(file));
+            back = Assert.Single(PokerDataManager.Instance.QueryTournament(database.GetTournamentID("PokerStars", parsed.Name)).Games);
+            Assert.Equal(expected, Describe(back));
+            Assert.Equal(1, back.Index);
+        }
+
+        [Theory]
+        [InlineData(DatabaseType.SQLite)]
+        [InlineData(DatabaseType.PostgreSQL)]
+        public void ImportPathsTakeTheirIdsFromWhatTheDatabaseHolds(DatabaseType type)
+        {
+            string third = Path.GetTempFileName();
+            File.WriteAllText(third, File.ReadAllText(DataFile("PokerStarsAntes.txt")).Replace("95555555", "95555556"));
+            try
+            {
+                Func<string, bool> manager = PokerDataManager.Instance.ImportFile;
+                Func<string, bool> database = PokerDatabase.Instance.Import;
+                foreach (Func<string, bool>[] imports in new Func<string, bool>[][] { new[] { manager, database, manager }, new[] { database, manager, database } })
+                {
+                    Open(type);
+                    Assert.True(imports[0](DataFile("PokerStars.txt")));
+                    Assert.True(imports[1](DataFile("PokerStarsAntes.txt")));
+                    Assert.True(imports[2](third));
+                    Assert.Equal(new int[] { 3, 4 }, new int[] { Count("import_tournament"), Count("import_game") });
+                    Assert.Equal(6, Count("import_player"));
+                }
+            }
+            finally
+            {
+                File.Delete(third);
+            }
+        }
+
+        [Fact]
+        public void ImportRaisesTournamentsChangedOnceWithTheTournamentsItStored()
+        {
+            PokerDatabase database = Open(DatabaseType.SQLite);
+            List<string> changes = new List<string>();
+            PokerDatabase.TournamentsChangedHandler handler = delegate(Tournament[] tournaments)
+            {
+                changes.Add(string.Join(",", Array.ConvertAll(tournaments, delegate(Tournament tournament) { return tournament.Name; })));
+            };
+            database.TournamentsChanged += handler;
+            try
+            {
+                Assert.True(database.Import(DataFile("PokerStars.txt")));
+                Assert.True(database.Import(DataFile("PokerStars.txt")));
+                Assert.Equal(new string[] { Parse(DataFile("PokerStars.txt")).Name }, changes);
+            }
+            finally
+            {
+                database.TournamentsChanged -= handler;
+            }
+        }
+
+        [Theory]
+        [InlineData(DatabaseType.SQLite)]
+        [InlineData(DatabaseType.PostgreSQL)]
+        public void ImportedGameHoldsHeroActionAndPreviousActionInTheirColumns(DatabaseType type)
+        {
+            PokerDatabase database = Open(type);
+            Assert.True(database.Import(DataFile("PokerStarsAntes.txt")));
+            System.Collections.Hashtable row = (System.Collections.Hashtable)Assert.Single(database.Database.Query("SELECT hero_action_id,previous_action_id FROM import_game;"));
+            Assert.Equal((int)ActionType.Push, row["hero_action_id"]);
+            Assert.Equal((int)ActionType.Raise, row["previous_action_id"]);
+        }
+
         [Fact]
         public void FileThatGrewIsImportedAgainWithAllItsGames()
         {
@@ -363,7 +467,7 @@ namespace BradeBex.Poker.Tests
         public void PokerDataSetHoldsTheImportTablesWithTheirRows()
         {
             PokerDataSet dataSet = new PokerDataSet();
-            Assert.Equal(7, dataSet.Tables.Count);
+            Assert.Equal(3, dataSet.Tables.Count);
             List<string> changed = new List<string>();
             dataSet.import_game.import_gameRowChanged += delegate(object sender, PokerDataSet.import_gameRowChangeEvent e) { changed.Add(e.Row.name); };
 
