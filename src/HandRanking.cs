@@ -15,11 +15,13 @@ namespace BradeBex.Poker
 
         private const int CLASS_COUNT = 169;
         private const int TOTAL_HAND_COUNT = 1326;
+        private const int THREE_WAY_DEALS = 20000;
 
         private List<string> _hands = new List<string>();
         private int[] _handRanks = new int[CLASS_COUNT + 1];   // by hole-card id
         private double[,] _comboWeights;                         // compatible combo pairs, by rank
         private double[,] _winWeights;                           // the same, times the first hand's equity
+        private Dictionary<string, double[]> _threeWayShares = new Dictionary<string, double[]>();
 
         /// <summary>
         /// Builds the ranking from a table of class-vs-class equities indexed by hole-card id - 1.
@@ -130,20 +132,114 @@ namespace BradeBex.Poker
 
         /// <summary>
         /// Share of a three-way pot won by the hand (winner 0), range 1 (winner 1) or range 2 (winner 2),
-        /// approximated from the three pairwise win rates.
+        /// ties split: hands dealt from the hand and the two ranges with card removal, five board cards
+        /// each, and the shares kept for the next call with the same hand and ranges.
         /// </summary>
         public double GetWinRate(int winner, string hand, int includeRank1, int excludeRank1, int includeRank2, int excludeRank2)
         {
-            double handVersus1 = GetWinRate(0, hand, includeRank1, excludeRank1);
-            double handVersus2 = GetWinRate(0, hand, includeRank2, excludeRank2);
-            double range1Versus2 = GetWinRate(0, includeRank1, excludeRank1, includeRank2, excludeRank2);
+            string key = String.Format("{0}|{1}|{2}|{3}|{4}", hand, includeRank1, excludeRank1, includeRank2, excludeRank2);
+            double[] shares;
+            lock (_threeWayShares)
+            {
+                if (!_threeWayShares.TryGetValue(key, out shares))
+                {
+                    shares = ComputeThreeWayShares(GetHandCombos(hand), GetRangeCombos(includeRank1, excludeRank1), GetRangeCombos(includeRank2, excludeRank2));
+                    _threeWayShares[key] = shares;
+                }
+            }
+            return shares[winner];
+        }
 
-            double[] shares = new double[] {
-                handVersus1 * handVersus2,
-                (1 - handVersus1) * range1Versus2,
-                (1 - handVersus2) * (1 - range1Versus2) };
-            double total = shares[0] + shares[1] + shares[2];
-            return (0 < total) ? shares[winner] / total : 1.0 / 3;
+        private static double[] ComputeThreeWayShares(int[] combos0, int[] combos1, int[] combos2)
+        {
+            double[] shares = new double[3];
+            if (0 == combos0.Length || 0 == combos1.Length || 0 == combos2.Length)
+                return new double[] { 1.0 / 3, 1.0 / 3, 1.0 / 3 };
+
+            ulong[][] hands = new ulong[][] { ToCards(combos0), ToCards(combos1), ToCards(combos2) };
+            uint state = 2463534242;
+            int dealt = 0;
+            for (int tries = 0; dealt < THREE_WAY_DEALS && tries < 50 * THREE_WAY_DEALS; tries++)
+            {
+                ulong hand0 = hands[0][Next(ref state) % (uint)hands[0].Length];
+                ulong hand1 = hands[1][Next(ref state) % (uint)hands[1].Length];
+                ulong hand2 = hands[2][Next(ref state) % (uint)hands[2].Length];
+                if (0 != (hand0 & hand1) || 0 != (hand0 & hand2) || 0 != (hand1 & hand2))
+                    continue;
+
+                // five board cards that no hand holds
+                ulong used = hand0 | hand1 | hand2;
+                ulong board = 0;
+                for (int k = 0; k < 5; )
+                {
+                    uint card = Next(ref state) & 63;
+                    ulong bit = 1UL << (int)card;
+                    if (12 < (card & 15) || 0 != (used & bit))
+                        continue;
+                    used |= bit;
+                    board |= bit;
+                    k++;
+                }
+
+                int value0 = HandEvaluator.Evaluate(hand0 | board);
+                int value1 = HandEvaluator.Evaluate(hand1 | board);
+                int value2 = HandEvaluator.Evaluate(hand2 | board);
+                int best = Math.Max(value0, Math.Max(value1, value2));
+                int winners = ((value0 == best) ? 1 : 0) + ((value1 == best) ? 1 : 0) + ((value2 == best) ? 1 : 0);
+                if (value0 == best)
+                    shares[0] += 1.0 / winners;
+                if (value1 == best)
+                    shares[1] += 1.0 / winners;
+                if (value2 == best)
+                    shares[2] += 1.0 / winners;
+                dealt++;
+            }
+            if (0 == dealt)
+                return new double[] { 1.0 / 3, 1.0 / 3, 1.0 / 3 };
+            for (int i = 0; i < 3; i++)
+                shares[i] /= dealt;
+            return shares;
+        }
+
+        private static uint Next(ref uint state)
+        {
+            state ^= state << 13;
+            state ^= state >> 17;
+            state ^= state << 5;
+            return state;
+        }
+
+        /// <summary>
+        /// The combos of two cards ("AhKd"), of a class ("AKs") or, for an empty hand, of any hand.
+        /// </summary>
+        private int[] GetHandCombos(string hand)
+        {
+            if (String.IsNullOrEmpty(hand))
+                return GetRangeCombos(CLASS_COUNT, 0);
+            if (4 == hand.Length)
+                return new int[] { ToCard(hand.Substring(0, 2)) * 64 + ToCard(hand.Substring(2, 2)) };
+            return HandEvaluator.GetCombos(DeckUtil.GetHoleCardsID(hand));
+        }
+
+        private int[] GetRangeCombos(int includeRank, int excludeRank)
+        {
+            List<int> combos = new List<int>();
+            for (int rank = excludeRank + 1; rank <= includeRank; rank++)
+                combos.AddRange(HandEvaluator.GetCombos(DeckUtil.GetHoleCardsID(_hands[rank - 1])));
+            return combos.ToArray();
+        }
+
+        private static int ToCard(string card)
+        {
+            return DeckUtil.SUITS.IndexOf(Char.ToLower(card[1])) * 16 + 12 - DeckUtil.RankToIndex(card[0]);
+        }
+
+        private static ulong[] ToCards(int[] combos)
+        {
+            ulong[] cards = new ulong[combos.Length];
+            for (int i = 0; i < combos.Length; i++)
+                cards[i] = HandEvaluator.Bit(combos[i] / 64) | HandEvaluator.Bit(combos[i] % 64);
+            return cards;
         }
 
         private static double Sum(double[,] prefix, int from1, int to1, int from2, int to2)

@@ -58,6 +58,17 @@ namespace BradeBex.Poker.Tests
         }
 
         [Fact]
+        public void ThreeWaySharesAreAllInEquities()
+        {
+            double[] shares = new double[3];
+            for (int winner = 0; winner < 3; winner++)
+                shares[winner] = Ranking.GetWinRate(winner, "AA", Rank("KK"), Rank("KK") - 1, Rank("QQ"), Rank("QQ") - 1);
+            Assert.InRange(shares[0], 0.64, 0.68);
+            Assert.InRange(shares[1], 0.16, 0.20);
+            Assert.InRange(shares[2], 0.14, 0.18);
+        }
+
+        [Fact]
         public void StrongerClassesRankFirst()
         {
             Assert.Equal("AA", Ranking.ToHandString(1));
