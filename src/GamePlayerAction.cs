@@ -127,6 +127,8 @@ namespace BradeBex.Poker
 		{
 			get
 			{
+				if (null == _game)
+					return 0;
 				IPlayerAction action = MyFirstActionThisStreet;
 				if (null != action)
 					return action.StartingStack - CurrentStack;

@@ -1183,9 +1183,9 @@ namespace BradeBex.Poker
                 }
 
                 // When this player is first to act, an empty action is returned instead of null,
-                // so callers can read StreetAmount directly.
+                // so callers can read StreetAmount directly: it has no player and puts nothing in.
                 if (null == max)
-                    max = new GamePlayerAction(this, ActionType.None, 0);
+                    max = new GamePlayerAction();
 
                 return max;
             }

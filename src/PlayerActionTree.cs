@@ -47,6 +47,9 @@ namespace BradeBex.Poker
         {
             Game game = _game;
             Player hero = game.Hero;
+            // every branch and its outcomes are built whatever the view
+            ViewFilter viewMode = _viewMode;
+            _viewMode = ViewFilter.Both;
 
             // players who put chips in before the hero, one after the other
             PlayerActionTreeNode parent = null;
@@ -78,6 +81,7 @@ namespace BradeBex.Poker
             _heroNode.Initialize();
 
             _root.PruneTree();
+            _viewMode = viewMode;
             log.DebugFormat("Action tree of {0} built, hero {1}", game.Name, hero.Name);
         }
 

@@ -1524,9 +1524,9 @@ namespace BradeBex.Poker
 
                     if( null != FirstNode )
                         ret.AddRange( ( (PlayerActionTreeNode)FirstNode ).TreeNodeDataList );
-                    if( null != NextNode )
-                        ret.AddRange( ( (PlayerActionTreeNode)NextNode ).TreeNodeDataList );
                 }
+                if( null != NextNode )
+                    ret.AddRange( ( (PlayerActionTreeNode)NextNode ).TreeNodeDataList );
                 return ret;
             }
         }

@@ -20,7 +20,7 @@ namespace BradeBex.Poker.Tests
         /// Players P1.. in seat order, the last two the blinds, blinds 100/200 (ante 20) or 50/100
         /// (ante 10); everyone before the hero folds. PokerStars "Full Table" pays 50/30/20.
         /// </summary>
-        private static Game CreateGame(int[] stacks, int heroIndex, string heroCards, int bigBlind)
+        private static Game CreateGame(int[] stacks, int heroIndex, string heroCards, int bigBlind, bool heroPushes = false)
         {
             Tournament tournament = new Tournament();
             tournament.PokerSiteID = PokerSiteID.PokerStars;
@@ -45,6 +45,8 @@ namespace BradeBex.Poker.Tests
             preflop.Add(new GamePlayerAction(game.FindPlayerByName("P" + n), ActionType.BigBlind, 0, bigBlind));
             for (int i = 0; i < heroIndex; i++)
                 preflop.Add(new GamePlayerAction(game.FindPlayerByName("P" + (i + 1)), ActionType.Fold, 0, 0));
+            if (heroPushes)
+                preflop.Add(new GamePlayerAction(game.FindPlayerByName("P" + (heroIndex + 1)), ActionType.Push, 0, 0));
             Assert.True(game.Validate("test"), game.LastError);
             game.Hero.HoleCards = DeckUtil.StringToCards(heroCards);
             return game;
@@ -53,6 +55,48 @@ namespace BradeBex.Poker.Tests
         /// <summary>
         /// Six players, the hero on the button with the given stack, three folds before it.
         /// </summary>
+        [Fact]
+        public void FirstInHeroWhoPushedMayPushOrFold()
+        {
+            // 10 big blinds on the button, no ante
+            Game game = CreateGame(new int[] { 80, 120, 120 }, 0, "As9s", 8, true);
+            Assert.Equal(ActionType.Push | ActionType.Fold, game.Hero.AllowableActions);
+            Assert.Contains(game.Recommendation, new ActionType[] { ActionType.Push, ActionType.Fold });
+        }
+
+        [Fact]
+        public void EquityFoldSumsEveryOutcomeOfTheFoldBranch()
+        {
+            Game game = CreateSixHanded(1000, "AhAd");
+            double fold = game.EquityFold;
+            PlayerActionTree tree = game.PlayerActionTree;
+            tree.ViewMode = PlayerActionTree.ViewFilter.Fold;
+            PlayerActionTreeNode bigBlindCalls = (PlayerActionTreeNode)tree.HeroNode.NextNode.FirstNode;
+            Assert.Equal(new int[] { 4, 5 }, bigBlindCalls.Outcomes.Cast<Outcome>().Select(o => o.WinnerIndex).OrderBy(i => i));
+            Assert.Equal(SumOutcomes((PlayerActionTreeNode)tree.HeroNode.NextNode), fold, 9);
+        }
+
+        private static double SumOutcomes(PlayerActionTreeNode node)
+        {
+            double sum = 0;
+            for (; null != node; node = (PlayerActionTreeNode)node.NextNode)
+            {
+                if (node.Enabled)
+                    sum += node.Outcomes.Cast<Outcome>().Sum(o => o.GlobalProbability * o.Equity) + SumOutcomes((PlayerActionTreeNode)node.FirstNode);
+            }
+            return sum;
+        }
+
+        [Fact]
+        public void FoldViewListsTheFoldBranchOfAFirstInHero()
+        {
+            Game game = CreateSixHanded(1000, "AhAd");
+            game.PlayerActionTree.ViewMode = PlayerActionTree.ViewFilter.Fold;
+            ArrayList rows = game.PlayerActionTree.Root.TreeNodeDataList;
+            Assert.Equal("P5", ((TreeNodeData)rows[0]).Items[Game.AnalysisDetailsDataColumnName.Action.ToString()]);
+            Assert.Contains(rows.Cast<TreeNodeData>(), row => row.DataObject == game.PlayerActionTree.HeroNode.NextNode.FirstNode);
+        }
+
         private static Game CreateSixHanded(int heroStack, string heroCards)
         {
             return CreateGame(new int[] { 3000, 2500, 2000, heroStack, 2500, 2000 }, 3, heroCards, 100);

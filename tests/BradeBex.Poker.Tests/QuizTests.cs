@@ -142,7 +142,7 @@ namespace BradeBex.Poker.Tests
                 QuizOptions.Instance.MinimumBlindLevel = "100/200";
                 QuizOptions.Instance.MaximumBlindLevel = "200/400";
                 QuizOptions.Instance.StackRoundOff = QuizOptions.StackRoundOffEnum.Hundred;
-                QuizHeroOptions.Instance.Position = QuizHeroOptions.HeroPositionEnum.Button;
+                QuizHeroOptions.Instance.Position = QuizHeroOptions.HeroPositionEnum.BigBlind;
                 QuizHeroOptions.Instance.MinimumStackSize = 5;
                 QuizHeroOptions.Instance.MaximumStackSize = 40;
 
@@ -155,7 +155,7 @@ namespace BradeBex.Poker.Tests
                     Assert.NotNull(game);
                     Assert.InRange(game.Players.Count, 3, 4);
                     Assert.InRange(game.ActualBigBlind, 200, 400);
-                    Assert.Same(game.Button, game.Hero);
+                    Assert.Same(game.BigBlindPlayer, game.Hero);
                     Assert.InRange((int)game.Hero.StackInBigBlinds, 5, 40);
                     // the structure's chips, all dealt, in hundreds
                     TournamentStructure structure = tournament.TournamentStructure;
