@@ -14,7 +14,7 @@ namespace BradeBex.Poker
             {
                 QuizHeroOptions heroOptions = (QuizHeroOptions)context.Instance;
                 string warning = string.Empty;
-                if (0 > intValue)
+                if (1 > intValue)
                     warning = string.Format(Resources.GetString("Warning_ValueMustBeGreaterThanOrEqual"), Resources.GetString("Options_Name_QuizMinimumStackSize"), "1");
                 else if (intValue > heroOptions.MaximumStackSize)
                     warning = string.Format(Resources.GetString("Warning_ValueMustBeLessThan"), Resources.GetString("Options_Name_QuizMinimumStackSize"), Resources.GetString("Options_Name_QuizMaximumStackSize"));
