@@ -55,6 +55,7 @@ namespace BradeBex.Poker
       _userActionType = ActionType.None;
 
       int i = 0;
+      bool created = false;
       Answer requiredAnswer = (0 == s_random.Next(2)) ? Answer.Push : Answer.Fold;
       while (MAX_ATTEMPTS > i)
       {
@@ -103,6 +104,7 @@ namespace BradeBex.Poker
             continue;
           }
 
+          created = true;
           break;
         }
         catch (System.Exception ex)
@@ -116,7 +118,7 @@ namespace BradeBex.Poker
         }
       }
 
-      if (MAX_ATTEMPTS <= i)
+      if (!created)
         throw new System.Exception("Failed to create new QuizGame");
 
       Hero.FirstAction.Type = ActionType.None;
