@@ -950,6 +950,7 @@ namespace BradeBex.Poker
         switch (lastAction)
         {
           case ActionType.Raise:
+          case ActionType.RaiseTo:
             probabilityFold *= 5;
             break;
           case ActionType.Push:
