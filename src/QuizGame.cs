@@ -812,6 +812,8 @@ namespace BradeBex.Poker
               player.FirstAction.Type = ActionType.Call;
               player.FirstAction.Amount = player.Stack;
             }
+            else
+              betToCall = player.FirstAction.Amount;
             break;
           default:
             return false;

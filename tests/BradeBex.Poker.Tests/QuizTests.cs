@@ -164,6 +164,17 @@ namespace BradeBex.Poker.Tests
                     game = manager.GetNextGame(QuizManager.QuizCommand.Fold, tournament);
                 }
 
+                // a raise after a 10 BB push is made to three times the push
+                QuizGame copy = new QuizGame(game);
+                int bigBlind = copy.ActualBigBlind;
+                copy.Players[0].Stack = 10 * bigBlind;
+                copy.Players[0].FirstAction.Type = ActionType.Push;
+                copy.Players[0].FirstAction.Amount = 10 * bigBlind;
+                copy.Players[1].Stack = 100 * bigBlind;
+                copy.Players[1].FirstAction.Type = ActionType.RaiseTo;
+                copy.Validate();
+                Assert.Equal(30 * bigBlind, copy.Players[1].FirstAction.Amount);
+
                 // "Call only" with the blind levels left to the quiz ("Automatic")
                 RestoreOptions(quiz, hero, opponent);
                 QuizOptions.Instance.MinimumPlayerCount = 2;
