@@ -180,7 +180,7 @@ namespace BradeBex.Poker
                 PlayerActionTreeNode node = _playerActionTreeNode;
                 while (null != node)
                 {
-                    if (node.Player.Index != _winnerIndex )
+                    if (null != node.Player && node.Player.Index != _winnerIndex )
                     {
                         if (ActionType.Fold < node.ActionType &&
                             secondMaxContribution < node.ContributionToPot)

@@ -747,7 +747,7 @@ namespace BradeBex.Poker
         {
             for( PlayerActionTreeNode node = this; null != node; node = (PlayerActionTreeNode)node.Parent )
             {
-                if( node.Player.Index == index )
+                if( null != node.Player && node.Player.Index == index )
                 {
                     return node;
                 }

@@ -188,6 +188,17 @@ namespace BradeBex.Poker.Tests
         }
 
         [Fact]
+        public void OutcomeBelowANodeWithoutPlayerHasStacks()
+        {
+            Game game = CreateSixHanded(1000, "KsJh");
+            PlayerActionTreeNode world = new PlayerActionTreeNode(game.PlayerActionTree, null, ActionType.None, 0, PlayerActionTree.ViewFilter.Both);
+            PlayerActionTreeNode push = new PlayerActionTreeNode(game.PlayerActionTree, game.Hero, ActionType.Push, 1000, PlayerActionTree.ViewFilter.Both);
+            world.AddChild(push);
+            Outcome heroWins = new Outcome(push, game.Hero.Index);
+            Assert.Equal(new int[] { 2990, 2490, 1990, 1200, 2440, 1890 }, heroWins.Stacks);
+        }
+
+        [Fact]
         public void AnalysisIsWrittenOut()
         {
             Game game = CreateSixHanded(1000, "KsJh");
