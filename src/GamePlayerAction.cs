@@ -408,10 +408,7 @@ namespace BradeBex.Poker
                 {
                     // this really was a check
                     Type = ActionType.Check;
-                    if (amtToCall < StartingStack + Amount)
-                        Amount = 0;
-                    else
-                        Amount = StartingStack;
+                    Amount = 0;
                 }
 
                 else if (Amount < amtToCall)

@@ -91,14 +91,17 @@ namespace BradeBex.Poker.Tests
             Assert.Contains("Nobody", noHero.LastError);
         }
 
-        [Fact]
-        public void CallThatMatchesWhatIsInBecomesCheckOfNothing()
+        [Theory]
+        [InlineData(800, 100)]
+        [InlineData(150, 0)] // less than the blind left behind, no amount given
+        public void CallThatMatchesWhatIsInBecomesCheckOfNothing(int bigBlindStack, int amount)
         {
             Game game = CreateGame();
             Player bigBlind = game.FindPlayerByName("P6");
+            bigBlind.Stack = bigBlindStack;
             game.Actions[0].RemoveRange(2, 3);
             game.Actions[0].Add(new GamePlayerAction(game.FindPlayerByName("P5"), ActionType.Call, 0, 50));
-            game.Actions[0].Add(new GamePlayerAction(bigBlind, ActionType.Call, 0, 100));
+            game.Actions[0].Add(new GamePlayerAction(bigBlind, ActionType.Call, 0, amount));
             Assert.True(game.Validate("test"), game.LastError);
 
             IPlayerAction check = (IPlayerAction)game.Actions[0][3];
