@@ -1127,12 +1127,12 @@ namespace BradeBex.Poker
         /// </summary>
         public int GetMinRaiseAmount()
         {
-            // For example, with a big blind of 100 the start is minRaise 200. If an earlier player
-            // raises to 300, the increment becomes 300 and the top bet 300, so the result is 600.
-            // With no earlier bets the result is 200.
-            int minRaise = 2 * this.Game.ActualBigBlind;
+            // For example, with a big blind of 100 the start is an increment of 100 over a top bet
+            // of 100. If an earlier player raises to 300, the increment becomes 200 and the top bet
+            // 300, so the result is 500. With no earlier bets the result is 200.
+            int minRaise = this.Game.ActualBigBlind;
 
-            int maxPrevBet = 0;
+            int maxPrevBet = this.Game.ActualBigBlind;
 
             foreach (Player opponent in this.Game.Players)
             {
