@@ -987,7 +987,7 @@ namespace BradeBex.Poker
         
         /// <summary>
         /// Grades one tested range. The result is '5' when the push gain exceeds 2× the hero edge,
-        /// '4' above 1×, '3' above 0.5×, '2' above zero, and '1' otherwise. For example, with Edge
+        /// '4' above 1×, '3' above 0.5×, '2' above zero, and '1' otherwise. For example, with HeroEdge
         /// 0.02 a gain of 0.03 gives '4'.
         /// </summary>
         private char GetQuickPlayerAnalysisAttributeSlice(int rangeIndex, double maxRange, Game game, PlayerActionTreeNode node)
@@ -1006,11 +1006,11 @@ namespace BradeBex.Poker
 
                 double equityDelta = game.EquityPush - game.EquityFold;
 
-                if (equityDelta > 2.0 * game.Hero.Edge)
+                if (equityDelta > 2.0 * game.Hero.HeroEdge)
                     quickPlayerAnalysis = '5';
-                else if (equityDelta > game.Hero.Edge)
+                else if (equityDelta > game.Hero.HeroEdge)
                     quickPlayerAnalysis = '4';
-                else if (equityDelta > 0.5 * game.Hero.Edge)
+                else if (equityDelta > 0.5 * game.Hero.HeroEdge)
                     quickPlayerAnalysis = '3';
                 else if (equityDelta > 0.0)
                     quickPlayerAnalysis = '2';
@@ -1244,7 +1244,7 @@ namespace BradeBex.Poker
                 }
                 else
                 {
-                    // Earlier players may Fold, Call, Push and, when the top bet is below twice
+                    // Earlier players may Fold, Call, Push and, when the minimum raise is below
                     // their stack, Raise. When the effective stack does not exceed the bet, only
                     // Fold and Call remain.
                     allowableActions |= ActionType.Fold;
@@ -1253,7 +1253,7 @@ namespace BradeBex.Poker
                     {
                         allowableActions |= ActionType.Call;
 
-                        if (maxAction.StreetAmount < 2 * this.Stack)
+                        if (this.GetMinRaiseAmount() < this.Stack)
                             allowableActions |= ActionType.Raise;
 
                         allowableActions |= ActionType.Push;
