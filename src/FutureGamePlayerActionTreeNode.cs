@@ -48,7 +48,7 @@ namespace BradeBex.Poker
 				}
                 else
                 {
-                    node = new FutureGamePlayerActionTreeNode(this.PlayerActionTree, opponent, ActionType.Player, opponent.Stack);
+                    node = new FutureGamePlayerActionTreeNode(this.PlayerActionTree, opponent, ActionType.Push, opponent.Stack);
                     
                     this.AddChild(node);
                     node.AddOutcome(opponent.Index);

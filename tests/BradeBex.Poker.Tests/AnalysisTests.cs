@@ -188,6 +188,15 @@ namespace BradeBex.Poker.Tests
         }
 
         [Fact]
+        public void FutureNodeOfAnOpponentWhoGoesAllInIsAPush()
+        {
+            Game game = CreateSixHanded(1000, "KsJh");
+            FutureGamePlayerActionTreeNode call = new FutureGamePlayerActionTreeNode(game.PlayerActionTree, game.Players[0], ActionType.Call, 500);
+            call.Initialize();
+            Assert.Equal(ActionType.Push, ((PlayerActionTreeNode)call.FirstNode).ActionType);
+        }
+
+        [Fact]
         public void OutcomeBelowANodeWithoutPlayerHasStacks()
         {
             Game game = CreateSixHanded(1000, "KsJh");
