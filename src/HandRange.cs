@@ -746,7 +746,7 @@ namespace BradeBex.Poker
                         if ((DeckUtil.RANKS.Length) == minSuitedRanks[rankIndex])
                             sbRange.Append(String.Format(",{0}{1}s+", DeckUtil.RANKS[rankIndex], DeckUtil.RANKS[maxSuitedRanks[rankIndex]]));
                         else
-                            sbRange.Append(String.Format(",{0}{1}-{0}{2}", DeckUtil.RANKS[rankIndex], DeckUtil.RANKS[maxSuitedRanks[rankIndex]], DeckUtil.RANKS[minSuitedRanks[rankIndex]]));
+                            sbRange.Append(String.Format(",{0}{1}s-{0}{2}s", DeckUtil.RANKS[rankIndex], DeckUtil.RANKS[maxSuitedRanks[rankIndex]], DeckUtil.RANKS[minSuitedRanks[rankIndex]]));
                     }
                 }
                 return sbRange.ToString();
