@@ -71,8 +71,9 @@ namespace BradeBex.Poker.Tests
             Assert.False(hero.AllowCheck);
             Assert.False(hero.AllowCall);
             Assert.Equal(1490, hero.ComputeAmountToCall());
-            Assert.Equal(2980, hero.GetMinRaiseAmount());
+            Assert.Equal(2880, hero.GetMinRaiseAmount());
             Assert.Equal(2000, hero.EffectiveStack);
+            Assert.Equal(2000, game.Players[2].EffectiveStack);
             Assert.Equal(1200, game.Players[4].EffectiveStack);
             Assert.Equal(20.0, hero.StackInBigBlinds);
         }
@@ -91,14 +92,17 @@ namespace BradeBex.Poker.Tests
             Assert.Contains("Nobody", noHero.LastError);
         }
 
-        [Fact]
-        public void CallThatMatchesWhatIsInBecomesCheckOfNothing()
+        [Theory]
+        [InlineData(800, 100)]
+        [InlineData(150, 0)] // less than the blind left behind, no amount given
+        public void CallThatMatchesWhatIsInBecomesCheckOfNothing(int bigBlindStack, int amount)
         {
             Game game = CreateGame();
             Player bigBlind = game.FindPlayerByName("P6");
+            bigBlind.Stack = bigBlindStack;
             game.Actions[0].RemoveRange(2, 3);
             game.Actions[0].Add(new GamePlayerAction(game.FindPlayerByName("P5"), ActionType.Call, 0, 50));
-            game.Actions[0].Add(new GamePlayerAction(bigBlind, ActionType.Call, 0, 100));
+            game.Actions[0].Add(new GamePlayerAction(bigBlind, ActionType.Call, 0, amount));
             Assert.True(game.Validate("test"), game.LastError);
 
             IPlayerAction check = (IPlayerAction)game.Actions[0][3];
