@@ -86,9 +86,10 @@ namespace BradeBex.Poker
             if (!CanEditPlayerNotes)
                 return string.Empty;
             StringBuilder builder = new StringBuilder(1000);
+            StreamReader sr = null;
             try
             {
-                StreamReader sr = new StreamReader(PlayerNotesFile);
+                sr = new StreamReader(PlayerNotesFile);
                 string line = string.Empty;
                 bool finished = false;
                 while (null != (line = sr.ReadLine()))
@@ -114,16 +115,23 @@ namespace BradeBex.Poker
             catch (Exception)
             {
             }
+            finally
+            {
+                if (null != sr)
+                    sr.Close();
+            }
             return builder.ToString();
         }
 
         public override void SetPlayerNotes(string playerName, string notes)
         {
+            StreamReader sr = null;
+            StreamWriter sw = null;
             try
             {
                 string fileName = FileUtil.DataFolder + "TempNotes.txt";
-                StreamReader sr = new StreamReader(PlayerNotesFile);
-                StreamWriter sw = new StreamWriter(fileName);
+                sr = new StreamReader(PlayerNotesFile);
+                sw = new StreamWriter(fileName);
                 string line = string.Empty;
                 bool found = false;
                 bool written = false;
@@ -159,8 +167,13 @@ namespace BradeBex.Poker
                 File.Copy(fileName, PlayerNotesFile, true);
                 File.Delete(fileName);
             }
-            catch (Exception)
+            finally
             {
+                // a failure reaches the caller, with both files closed
+                if (null != sw)
+                    sw.Close();
+                if (null != sr)
+                    sr.Close();
             }
         }
     }

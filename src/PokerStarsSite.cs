@@ -92,10 +92,11 @@ namespace BradeBex.Poker
                 return string.Empty;
 
             StringBuilder notes = new StringBuilder(1000);
+            StreamReader reader = null;
 
             try
             {
-                StreamReader reader = new StreamReader(PlayerNotesFile);
+                reader = new StreamReader(PlayerNotesFile);
                 string line = string.Empty; ;
                 bool foundStart = false;
                 while (null != (line = reader.ReadLine()))
@@ -124,16 +125,23 @@ namespace BradeBex.Poker
                 reader.Close();
             }
             catch (Exception) { }
+            finally
+            {
+                if (null != reader)
+                    reader.Close();
+            }
 
             return notes.ToString();
         }
         public override void SetPlayerNotes(string playerName, string notes)
         {
+            StreamReader reader = null;
+            StreamWriter writer = null;
             try
             {
                 string tmpFilename = FileUtil.DataFolder + "TempNotes.txt";
-                StreamReader reader = new StreamReader(PlayerNotesFile);
-                StreamWriter writer = new StreamWriter(tmpFilename);
+                reader = new StreamReader(PlayerNotesFile);
+                writer = new StreamWriter(tmpFilename);
                 string line = string.Empty; ;
                 bool foundStart = false;
                 bool foundPlayer = false;
@@ -174,7 +182,14 @@ namespace BradeBex.Poker
                 File.Copy(tmpFilename, PlayerNotesFile, true);
                 File.Delete(tmpFilename);
             }
-            catch (Exception) { }
+            finally
+            {
+                // a failure reaches the caller, with both files closed
+                if (null != writer)
+                    writer.Close();
+                if (null != reader)
+                    reader.Close();
+            }
         }
     }
 }
