@@ -485,6 +485,11 @@ namespace BradeBex.Poker
             elemStructure.SetAttribute(XmlUtil.Attr.chipCount.ToString(), ChipCount.ToString());
 		    elemStructure.SetAttribute("startingTableCount", StartingTableCount.ToString());
 		    elemStructure.SetAttribute("chipPayout", (100 * ChipPayout).ToString());
+		    // The match table goes out as the "a=b;c=d" list the constructor reads.
+		    string matchTable = string.Empty;
+		    foreach (DictionaryEntry match in _matchTable)
+		        matchTable += (0 < matchTable.Length ? ";" : string.Empty) + match.Key + "=" + match.Value;
+		    elemStructure.SetAttribute(XmlUtil.Attr.matchTable.ToString(), matchTable);
 		    XmlElement elemPayouts = doc.CreateElement(XmlUtil.Elem.payouts.ToString());
             foreach( double payout in Payouts)
             {

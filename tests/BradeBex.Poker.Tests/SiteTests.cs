@@ -43,6 +43,8 @@ namespace BradeBex.Poker.Tests
                     Assert.Equal("shoves any ace", site.GetPlayerNotes("Bob"));
                     Assert.Equal("tight", site.GetPlayerNotes("Ann"));
                     Assert.Equal("new", site.GetPlayerNotes("Eve"));
+                    File.Delete(Path.Combine(folder, "Notes.txt"));
+                    Assert.ThrowsAny<IOException>(() => site.SetPlayerNotes("Bob", "not saved"));
                 }
                 Assert.False(PokerSiteManager.Instance.GetPokerSite("FullTilt").CanEditPlayerNotes);
             }
@@ -107,6 +109,7 @@ namespace BradeBex.Poker.Tests
             structure.Name = "Double or Nothing";
             structure.SiteName = "PokerStars";
             structure.ChipPayout = 0.1;
+            structure.MatchTable["10/20"] = "25/50";
             structure.AddPayout(0.6);
             structure.AddPayout(0.4);
             structure.AddPayout(0.2);
@@ -123,6 +126,7 @@ namespace BradeBex.Poker.Tests
             Assert.Equal(9, read.PlayerCount);
             Assert.Equal(1000, read.ChipCount);
             Assert.Equal(0.1, read.ChipPayout, 6);
+            Assert.Equal("25/50", read.MatchTable["10/20"]);
             Assert.Equal("60,40", read.PayoutsToString());
             Assert.Equal(new[] { "10/20", "25/50/5" }, Array.ConvertAll(read.Levels, l => l.ToString()));
         }
