@@ -37,8 +37,9 @@ namespace BradeBex.Poker
                             }
                         }
                     }
-                    catch (Exception)
+                    catch (Exception exception)
                     {
+                        log.Warn(exception.Message);
                     }
 
                     if (null == _instance)

@@ -45,8 +45,9 @@ namespace BradeBex.Poker
                             }
                         }
                     }
-                    catch (Exception)
+                    catch (Exception e)
                     {
+                        log.Warn(e.Message);
                     }
                     if (null == _instance)
                         _instance = new MicrogamingOptions();

@@ -54,8 +54,9 @@ namespace BradeBex.Poker
 							}
 						}
 					}
-                    catch(Exception)
+                    catch(Exception exc)
                     {
+                        log.Warn(exc.Message);
                     }
 
 					// just new one
