@@ -88,8 +88,9 @@ namespace BradeBex.Poker
 							}
 						}
 					}
-					catch (Exception)
+					catch (Exception ex)
 					{
+						log.Warn(ex.Message);
 					}
 
 					if (null == _instance)

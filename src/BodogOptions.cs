@@ -53,8 +53,9 @@ namespace BradeBex.Poker
                             }
                         }
                     }
-                    catch (Exception)
+                    catch (Exception ex)
                     {
+                        log.Warn(ex.Message);
                     }
 
                     // Reached when there was no file or deserialization threw; the exception

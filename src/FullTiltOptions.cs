@@ -40,8 +40,8 @@ namespace BradeBex.Poker
               }
             }
           }
-          catch (Exception)
-          { }
+          catch (Exception ex)
+          { log.Warn(ex.Message); }
           if (null == _instance) _instance = new FullTiltOptions();
         }
         return _instance;

@@ -40,7 +40,7 @@ namespace BradeBex.Poker
 							}
 						}
 					}
-					catch(Exception) {}
+					catch(Exception ex) { log.Warn(ex.Message); }
 
 					if(null == _instance)
 						_instance = new PartyOptions();

@@ -79,7 +79,7 @@ namespace BradeBex.Poker
                                 _instance = new XmlSerializer(typeof(WatchFolders)).Deserialize(fs) as WatchFolders;
                         }
                     }
-                    catch (Exception) { }
+                    catch (Exception ex) { log.Warn(ex.Message); }
 
                     if (null == _instance)
                         _instance = new WatchFolders();

@@ -66,7 +66,7 @@ namespace BradeBex.Poker
                             }
                         }
                     }
-                    catch (Exception) { }
+                    catch (Exception ex) { log.Warn(ex.Message); }
 
                     if (null == _instance)
                         _instance = new QuizHeroOptions();
