@@ -518,21 +518,21 @@ namespace BradeBex.Poker.Data
 
       sql.Append("INSERT INTO import_game_action VALUES (");
 
-      // the game id and player id can be zero in a Pot ActionType
+      // the player id is zero in a Pot ActionType without a player, also one stored as a GameAction
       if (PotActionCategory == (PotActionCategory & (int)action.Type))
       {
         IPlayerAction playerAction = action as IPlayerAction;
-        sql.Append(playerAction.Player != null ? playerAction.Player.Game.ID : 0);
+        sql.Append(action.Game.ID);
         sql.Append(",");
-        sql.Append(playerAction.Player != null ? playerAction.Player.ID : 0);
+        sql.Append(null != playerAction && playerAction.Player != null ? playerAction.Player.ID : 0);
         sql.Append(",");
         sql.Append(streetIndex);
         sql.Append(",");
         sql.Append(actionIndex);
         sql.Append(",");
-        sql.Append((int)playerAction.Type);
+        sql.Append((int)action.Type);
         sql.Append(",");
-        sql.Append(playerAction.Amount);
+        sql.Append(null != playerAction ? playerAction.Amount : 0);
       }
       else
       {

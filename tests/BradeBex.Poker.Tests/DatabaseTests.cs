@@ -325,6 +325,20 @@ namespace BradeBex.Poker.Tests
             Assert.Equal(tournament.Games[0].Players.Count, quizBack.Games[0].Players.Count);
         }
 
+        [Fact]
+        public void DataManagerStoresPotActionsWithoutAPlayerWithTheirGame()
+        {
+            Open(DatabaseType.SQLite);
+            Tournament tournament = Parse(DataFile("PokerStarsAntes.txt"));
+            Game game = tournament.Games[0];
+            Assert.True(game.Validate(string.Empty));
+            game.Index = 1;
+            game.Actions[0].Add(new GameAction(game, ActionType.CollectChips));
+            game.Actions[0].Add(new GamePlayerAction(new Player(game, "Gone", 9, 100), ActionType.CollectChips, 0));
+            Assert.True(PokerDataManager.Instance.ImportTournament(tournament));
+            Assert.Equal(2, Count("import_game_action WHERE player_id=0 AND action_type_id=" + (int)ActionType.CollectChips + " AND game_id=" + game.ID));
+        }
+
         [Theory]
         [InlineData(DatabaseType.SQLite)]
         [InlineData(DatabaseType.PostgreSQL)]
