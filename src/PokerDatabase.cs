@@ -2134,7 +2134,13 @@ namespace BradeBex.Poker
 				InitializePokerSites();
 			Debug.Assert(0 < id);
 			Debug.Assert(id <= _pokerSiteNames.Length);
-			return _pokerSiteNames[id - 1];
+			// the names are sorted, so the name is found by its id
+			foreach(DictionaryEntry pokerSite in _pokerSiteIDs)
+			{
+				if(id == (int)pokerSite.Value)
+					return (string)pokerSite.Key;
+			}
+			return null;
 		}
 
 		public PokerSiteID GetPokerSiteID(string name)

@@ -339,6 +339,14 @@ namespace BradeBex.Poker.Tests
             Assert.Equal(2, Count("import_game_action WHERE player_id=0 AND action_type_id=" + (int)ActionType.CollectChips + " AND game_id=" + game.ID));
         }
 
+        [Fact]
+        public void StructuresKeepTheirSiteWhenSiteIdsAreNotInTheOrderOfTheNames()
+        {
+            PokerDatabase database = Open(DatabaseType.SQLite);
+            Assert.True(database.Database.Execute("INSERT INTO poker_site VALUES (14,'Absolute');"));
+            Assert.Equal(3, database.GetTournamentStructures("PokerStars").Count);
+        }
+
         [Theory]
         [InlineData(DatabaseType.SQLite)]
         [InlineData(DatabaseType.PostgreSQL)]
