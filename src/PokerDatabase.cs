@@ -2064,7 +2064,16 @@ namespace BradeBex.Poker
 					_timer.Stop();
 					foreach(string fileName in filesToImport)
 					{
-						Import(fileName);
+						// a file that fails does not keep the others of the batch from their import
+						try
+						{
+							Import(fileName);
+						}
+						catch(Exception ex)
+						{
+							log.Error(ex.Message);
+							log.Error(ex.StackTrace);
+						}
 					}
 				}
 				catch(Exception)

@@ -440,6 +440,29 @@ namespace BradeBex.Poker.Tests
             Assert.DoesNotContain(WatchFolders.Instance.WatchedFolderInfosAsStrings, delegate(string info) { return info.StartsWith(folder + "|"); });
         }
 
+        [Fact]
+        public void WatchedFolderImportGoesOnAfterAFileWhoseImportThrows()
+        {
+            PokerDatabase database = Open(DatabaseType.SQLite);
+            string folder = NewFolder();
+            File.Copy(DataFile("PokerStars.txt"), Path.Combine(folder, "a.txt"));
+            File.Copy(DataFile("PokerStarsAntes.txt"), Path.Combine(folder, "b.txt"));
+            int calls = 0;
+            PokerDatabase.TournamentsChangedHandler handler = delegate { if (1 == ++calls) throw new IOException(); };
+            database.TournamentsChanged += handler;
+            try
+            {
+                Assert.True(database.AddWatchedFolder(folder));
+                Assert.True(WaitFor(delegate { return 2 == calls; }));
+            }
+            finally
+            {
+                database.TournamentsChanged -= handler;
+                database.RemoveWatchedFolder(folder);
+                Directory.Delete(folder, true);
+            }
+        }
+
         [Theory]
         [InlineData(DatabaseType.SQLite)]
         [InlineData(DatabaseType.PostgreSQL)]
