@@ -902,13 +902,13 @@ namespace BradeBex.Poker
 			sql.Append(FieldNames.player_id.ToString());
 			sql.Append(";");
 
-			ArrayList playerRow = _database.QuerySingleColumn(sql.ToString());
+			Hashtable playerRow = _database.QuerySingleRow(sql.ToString());
 			Player player = null;
 
 			if(null != playerRow)
 			{
-				player = new Player(game, (string)playerRow[0], (int)playerRow[1], (int)playerRow[2]);
-				string holeCards = (string)playerRow[3];
+				player = new Player(game, (string)playerRow[FieldNames.name.ToString()], (int)playerRow[FieldNames.seat.ToString()], (int)playerRow[FieldNames.stack.ToString()]);
+				string holeCards = (string)playerRow[FieldNames.hole_cards.ToString()];
 				if(4 == holeCards.Length)
 				{
 					player.HoleCards[0] = holeCards.Substring(0, 2);
