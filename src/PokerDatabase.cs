@@ -1922,6 +1922,8 @@ namespace BradeBex.Poker
 
 		private void InitializeFileWatcher(WatchedFolderInfo folderInfo)
 		{
+			if(null != folderInfo.FileWatcher)
+				folderInfo.FileWatcher.Dispose();
 			folderInfo.FileWatcher = new System.IO.FileSystemWatcher(folderInfo.Path);
 			folderInfo.FileWatcher.Filter = "*.*";
 			folderInfo.FileWatcher.NotifyFilter = System.IO.NotifyFilters.LastWrite | System.IO.NotifyFilters.CreationTime;
@@ -1968,6 +1970,7 @@ namespace BradeBex.Poker
 
 			folderInfo.FileWatcher.Created -= new System.IO.FileSystemEventHandler(FileWatcher_Changed);
 			folderInfo.FileWatcher.Changed -= new System.IO.FileSystemEventHandler(FileWatcher_Changed);
+			folderInfo.FileWatcher.Dispose();
 
 			_watchedFolders.Remove(path);
 			SaveWatchedFolders();
