@@ -2026,7 +2026,10 @@ namespace BradeBex.Poker
 			foreach(string file in files)
 			{
 				if(System.IO.File.GetLastWriteTime(file) > lastParsed)
-					_filesToImport.Add(file);
+				{
+					lock(_filesToImport)
+						_filesToImport.Add(file);
+				}
 			}
 		}
 
