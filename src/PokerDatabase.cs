@@ -1768,8 +1768,10 @@ namespace BradeBex.Poker
             {
                 log.DebugFormat("Importing tournament {0}, game count={1}", tournament.Name, tournament.Games.Count);
 
-                // Take the next IDs from what the database holds now, PokerDataManager imports too
+                // Take the next IDs and the player IDs from what the database holds now, PokerDataManager
+                // imports too, and a failed import leaves IDs of players it never inserted
                 _nextTournamentID = _nextGameID = _nextPlayerID = 0;
+                _playerIDs = null;
 
                 // Get the tournament out of the database if it has already been written to it
                 int databaseTournamentID = GetTournamentID(tournament.PokerSite.Name, tournament.Name);
