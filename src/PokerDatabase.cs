@@ -1658,6 +1658,7 @@ namespace BradeBex.Poker
 
 		public bool Import(string @file)
 		{
+            bool imported = true;
             try
 		    {
 			    if (null == _changedTournaments)
@@ -1719,8 +1720,8 @@ namespace BradeBex.Poker
 					    }
 
 					    // Save the tournament
-					    if (0 < tournament.Games.Count)
-						    Import(tournament);
+					    if (0 < tournament.Games.Count && !Import(tournament))
+						    imported = false;
 				    }
 				    catch(Exception e)
 				    {
@@ -1735,7 +1736,7 @@ namespace BradeBex.Poker
 			UpdateParsedFile(@file);
 			if(0 < _changedTournaments.Count && null != TournamentsChanged)
 				TournamentsChanged(_changedTournaments.ToArray());
-			return true;
+			return imported;
 		}
 
 		private bool IsUpToDate(string fileName)
