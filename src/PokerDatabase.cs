@@ -902,13 +902,13 @@ namespace BradeBex.Poker
 			sql.Append(FieldNames.player_id.ToString());
 			sql.Append(";");
 
-			ArrayList playerRow = _database.QuerySingleColumn(sql.ToString());
+			Hashtable playerRow = _database.QuerySingleRow(sql.ToString());
 			Player player = null;
 
 			if(null != playerRow)
 			{
-				player = new Player(game, (string)playerRow[0], (int)playerRow[1], (int)playerRow[2]);
-				string holeCards = (string)playerRow[3];
+				player = new Player(game, (string)playerRow[FieldNames.name.ToString()], (int)playerRow[FieldNames.seat.ToString()], (int)playerRow[FieldNames.stack.ToString()]);
+				string holeCards = (string)playerRow[FieldNames.hole_cards.ToString()];
 				if(4 == holeCards.Length)
 				{
 					player.HoleCards[0] = holeCards.Substring(0, 2);
@@ -1658,6 +1658,7 @@ namespace BradeBex.Poker
 
 		public bool Import(string @file)
 		{
+            bool imported = true;
             try
 		    {
 			    if (null == _changedTournaments)
@@ -1719,8 +1720,8 @@ namespace BradeBex.Poker
 					    }
 
 					    // Save the tournament
-					    if (0 < tournament.Games.Count)
-						    Import(tournament);
+					    if (0 < tournament.Games.Count && !Import(tournament))
+						    imported = false;
 				    }
 				    catch(Exception e)
 				    {
@@ -1735,7 +1736,7 @@ namespace BradeBex.Poker
 			UpdateParsedFile(@file);
 			if(0 < _changedTournaments.Count && null != TournamentsChanged)
 				TournamentsChanged(_changedTournaments.ToArray());
-			return true;
+			return imported;
 		}
 
 		private bool IsUpToDate(string fileName)
@@ -1768,8 +1769,10 @@ namespace BradeBex.Poker
             {
                 log.DebugFormat("Importing tournament {0}, game count={1}", tournament.Name, tournament.Games.Count);
 
-                // Take the next IDs from what the database holds now, PokerDataManager imports too
+                // Take the next IDs and the player IDs from what the database holds now, PokerDataManager
+                // imports too, and a failed import leaves IDs of players it never inserted
                 _nextTournamentID = _nextGameID = _nextPlayerID = 0;
+                _playerIDs = null;
 
                 // Get the tournament out of the database if it has already been written to it
                 int databaseTournamentID = GetTournamentID(tournament.PokerSite.Name, tournament.Name);
@@ -1922,6 +1925,8 @@ namespace BradeBex.Poker
 
 		private void InitializeFileWatcher(WatchedFolderInfo folderInfo)
 		{
+			if(null != folderInfo.FileWatcher)
+				folderInfo.FileWatcher.Dispose();
 			folderInfo.FileWatcher = new System.IO.FileSystemWatcher(folderInfo.Path);
 			folderInfo.FileWatcher.Filter = "*.*";
 			folderInfo.FileWatcher.NotifyFilter = System.IO.NotifyFilters.LastWrite | System.IO.NotifyFilters.CreationTime;
@@ -1968,6 +1973,7 @@ namespace BradeBex.Poker
 
 			folderInfo.FileWatcher.Created -= new System.IO.FileSystemEventHandler(FileWatcher_Changed);
 			folderInfo.FileWatcher.Changed -= new System.IO.FileSystemEventHandler(FileWatcher_Changed);
+			folderInfo.FileWatcher.Dispose();
 
 			_watchedFolders.Remove(path);
 			SaveWatchedFolders();
@@ -2023,7 +2029,10 @@ namespace BradeBex.Poker
 			foreach(string file in files)
 			{
 				if(System.IO.File.GetLastWriteTime(file) > lastParsed)
-					_filesToImport.Add(file);
+				{
+					lock(_filesToImport)
+						_filesToImport.Add(file);
+				}
 			}
 		}
 
@@ -2064,7 +2073,16 @@ namespace BradeBex.Poker
 					_timer.Stop();
 					foreach(string fileName in filesToImport)
 					{
-						Import(fileName);
+						// a file that fails does not keep the others of the batch from their import
+						try
+						{
+							Import(fileName);
+						}
+						catch(Exception ex)
+						{
+							log.Error(ex.Message);
+							log.Error(ex.StackTrace);
+						}
 					}
 				}
 				catch(Exception)
@@ -2134,7 +2152,13 @@ namespace BradeBex.Poker
 				InitializePokerSites();
 			Debug.Assert(0 < id);
 			Debug.Assert(id <= _pokerSiteNames.Length);
-			return _pokerSiteNames[id - 1];
+			// the names are sorted, so the name is found by its id
+			foreach(DictionaryEntry pokerSite in _pokerSiteIDs)
+			{
+				if(id == (int)pokerSite.Value)
+					return (string)pokerSite.Key;
+			}
+			return null;
 		}
 
 		public PokerSiteID GetPokerSiteID(string name)

@@ -325,6 +325,28 @@ namespace BradeBex.Poker.Tests
             Assert.Equal(tournament.Games[0].Players.Count, quizBack.Games[0].Players.Count);
         }
 
+        [Fact]
+        public void DataManagerStoresPotActionsWithoutAPlayerWithTheirGame()
+        {
+            Open(DatabaseType.SQLite);
+            Tournament tournament = Parse(DataFile("PokerStarsAntes.txt"));
+            Game game = tournament.Games[0];
+            Assert.True(game.Validate(string.Empty));
+            game.Index = 1;
+            game.Actions[0].Add(new GameAction(game, ActionType.CollectChips));
+            game.Actions[0].Add(new GamePlayerAction(new Player(game, "Gone", 9, 100), ActionType.CollectChips, 0));
+            Assert.True(PokerDataManager.Instance.ImportTournament(tournament));
+            Assert.Equal(2, Count("import_game_action WHERE player_id=0 AND action_type_id=" + (int)ActionType.CollectChips + " AND game_id=" + game.ID));
+        }
+
+        [Fact]
+        public void StructuresKeepTheirSiteWhenSiteIdsAreNotInTheOrderOfTheNames()
+        {
+            PokerDatabase database = Open(DatabaseType.SQLite);
+            Assert.True(database.Database.Execute("INSERT INTO poker_site VALUES (14,'Absolute');"));
+            Assert.Equal(3, database.GetTournamentStructures("PokerStars").Count);
+        }
+
         [Theory]
         [InlineData(DatabaseType.SQLite)]
         [InlineData(DatabaseType.PostgreSQL)]
@@ -416,6 +438,29 @@ namespace BradeBex.Poker.Tests
             }
             WatchFolders.Instance = null;
             Assert.DoesNotContain(WatchFolders.Instance.WatchedFolderInfosAsStrings, delegate(string info) { return info.StartsWith(folder + "|"); });
+        }
+
+        [Fact]
+        public void WatchedFolderImportGoesOnAfterAFileWhoseImportThrows()
+        {
+            PokerDatabase database = Open(DatabaseType.SQLite);
+            string folder = NewFolder();
+            File.Copy(DataFile("PokerStars.txt"), Path.Combine(folder, "a.txt"));
+            File.Copy(DataFile("PokerStarsAntes.txt"), Path.Combine(folder, "b.txt"));
+            int calls = 0;
+            PokerDatabase.TournamentsChangedHandler handler = delegate { if (1 == ++calls) throw new IOException(); };
+            database.TournamentsChanged += handler;
+            try
+            {
+                Assert.True(database.AddWatchedFolder(folder));
+                Assert.True(WaitFor(delegate { return 2 == calls; }));
+            }
+            finally
+            {
+                database.TournamentsChanged -= handler;
+                database.RemoveWatchedFolder(folder);
+                Directory.Delete(folder, true);
+            }
         }
 
         [Theory]
