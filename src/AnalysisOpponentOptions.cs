@@ -88,9 +88,8 @@ namespace BradeBex.Poker
 							}
 						}
 					}
-					catch (Exception ex)
+					catch (Exception)
 					{
-						log.Warn(ex.Message);
 					}
 
 					if (null == _instance)

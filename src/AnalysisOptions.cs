@@ -49,7 +49,7 @@ namespace BradeBex.Poker
                             }
                         }
                     }
-                    catch (Exception ex) { log.Warn(ex.Message); }
+                    catch (Exception) { }
 
                     if (null == _instance)
                         _instance = new AnalysisOptions();

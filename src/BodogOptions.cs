@@ -53,9 +53,8 @@ namespace BradeBex.Poker
                             }
                         }
                     }
-                    catch (Exception ex)
+                    catch (Exception)
                     {
-                        log.Warn(ex.Message);
                     }
 
                     // Reached when there was no file or deserialization threw; the exception

@@ -40,8 +40,8 @@ namespace BradeBex.Poker
               }
             }
           }
-          catch (Exception ex)
-          { log.Warn(ex.Message); }
+          catch (Exception)
+          { }
           if (null == _instance) _instance = new FullTiltOptions();
         }
         return _instance;

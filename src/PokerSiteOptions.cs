@@ -79,7 +79,7 @@ namespace BradeBex.Poker
                                 _instance = new XmlSerializer(typeof(WatchFolders)).Deserialize(fs) as WatchFolders;
                         }
                     }
-                    catch (Exception ex) { log.Warn(ex.Message); }
+                    catch (Exception) { }
 
                     if (null == _instance)
                         _instance = new WatchFolders();

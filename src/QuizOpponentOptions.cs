@@ -60,7 +60,7 @@ namespace BradeBex.Poker
                             }
                         }
                     }
-                    catch (Exception ex) { log.Warn(ex.Message); }
+                    catch (Exception) { }
 
                     if (null == _instance)
                         _instance = new QuizOpponentOptions();

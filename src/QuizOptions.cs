@@ -51,7 +51,7 @@ namespace BradeBex.Poker
                             }
                         }
                     }
-                    catch (Exception ex) { log.Warn(ex.Message); }   // bad file: warn and use the defaults
+                    catch (Exception) { }   // bad file, ignore it
 
                     if (null == _instance)
                         _instance = new QuizOptions();
