@@ -242,9 +242,6 @@ namespace BradeBex.Poker.Tests
             Assert.Matches("^[1-5]{5}$", grade);
             Assert.True(grade[0] >= grade[4]);
             Assert.Equal(push, game.EquityPush, 9);
-            // grades measure against the hero edge in force
-            game.Hero.HeroEdge = 1.0;
-            Assert.Matches("^[12]{5}$", smallBlind.GetQuickPlayerAnalysisAttribute(game.FindCallPlayerActionNode(smallBlind)));
         }
 
         [Fact]

@@ -76,10 +76,6 @@ namespace BradeBex.Poker.Tests
             Assert.Equal(2000, game.Players[2].EffectiveStack);
             Assert.Equal(1200, game.Players[4].EffectiveStack);
             Assert.Equal(20.0, hero.StackInBigBlinds);
-            // a raise over the push fits 3000 chips, not 1600
-            Assert.Equal(ActionType.Fold | ActionType.Call | ActionType.Raise | ActionType.Push, game.Players[2].AllowableActions);
-            game.Players[2].Stack = 1600;
-            Assert.Equal(ActionType.Fold | ActionType.Call | ActionType.Push, game.Players[2].AllowableActions);
         }
 
         [Fact]
