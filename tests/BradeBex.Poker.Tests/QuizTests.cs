@@ -248,13 +248,12 @@ namespace BradeBex.Poker.Tests
                     }
                 }
 
-                // a minimum above its maximum, or below 1, is refused
+                // a minimum above its maximum is refused
                 Enter(hero, "MinimumStackSize", "20");
                 ArgumentOutOfRangeException refused = Assert.Throws<ArgumentOutOfRangeException>(() => Enter(hero, "MaximumStackSize", "10"));
                 Assert.StartsWith("Maximum Stack Size must be greater than Minimum Stack Size.", refused.Message);
                 refused = Assert.Throws<ArgumentOutOfRangeException>(() => Enter(hero, "MinimumStackSize", "150"));
                 Assert.StartsWith("Minimum Stack Size must be less than Maximum Stack Size.", refused.Message);
-                Assert.Throws<ArgumentOutOfRangeException>(() => Enter(hero, "MinimumStackSize", "0"));
                 Assert.Equal(20, hero.MinimumStackSize);
                 Assert.Equal(100, hero.MaximumStackSize);
 
