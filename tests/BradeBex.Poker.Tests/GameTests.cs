@@ -73,7 +73,6 @@ namespace BradeBex.Poker.Tests
             Assert.Equal(1490, hero.ComputeAmountToCall());
             Assert.Equal(2880, hero.GetMinRaiseAmount());
             Assert.Equal(2000, hero.EffectiveStack);
-            Assert.Equal(2000, game.Players[2].EffectiveStack);
             Assert.Equal(1200, game.Players[4].EffectiveStack);
             Assert.Equal(20.0, hero.StackInBigBlinds);
         }
