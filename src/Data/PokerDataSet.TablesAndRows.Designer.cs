@@ -1,5 +1,5 @@
 // The typed tables, rows and events of PokerDataSet that PokerDataSet.Designer.cs and
-// PokerDataSet.2.Designer.cs name, in the shape of the DataSet designer's code.
+// PokerDataSet.RowChangeEvents.Designer.cs name, in the shape of the DataSet designer's code.
 namespace BradeBex.Poker.Data {
     using System;
     using System.Data;
