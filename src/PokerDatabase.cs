@@ -2113,17 +2113,17 @@ namespace BradeBex.Poker
 		{
 			int id = NextTournamentEntryFeeID;
 
-			StringBuilder @string = new StringBuilder("INSERT INTO ");
-			@string.Append(TableNames.tournament_entry_fee.ToString());
-			@string.Append(" VALUES (");
-			@string.Append(id.ToString());
-			@string.Append(",");
-			@string.Append(prizePool.ToString());
-			@string.Append(",");
-			@string.Append(rake.ToString());
-			@string.Append(",0);");
+			StringBuilder sql = new StringBuilder("INSERT INTO ");
+			sql.Append(TableNames.tournament_entry_fee.ToString());
+			sql.Append(" VALUES (");
+			sql.Append(id.ToString());
+			sql.Append(",");
+			sql.Append(prizePool.ToString());
+			sql.Append(",");
+			sql.Append(rake.ToString());
+			sql.Append(",0);");
 
-			_database.Execute(@string.ToString());
+			_database.Execute(sql.ToString());
 
 			TournamentEntryFees.Add(new TournamentEntryFee(id, prizePool, rake));
 			return id;
