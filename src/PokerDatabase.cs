@@ -1656,7 +1656,7 @@ namespace BradeBex.Poker
 			}
 		}
 
-		public bool Import(string @file)
+		public bool Import(string file)
 		{
             bool imported = true;
             try
@@ -1667,7 +1667,7 @@ namespace BradeBex.Poker
 
 			    List<Tournament> tournamentList = new List<Tournament>();
 
-			    if(false == PokerSiteManager.Instance.Parse(@file, ref tournamentList)
+			    if(false == PokerSiteManager.Instance.Parse(file, ref tournamentList)
 			       || 0 >= tournamentList.Count)
 			    {
 				    return false;
@@ -1694,7 +1694,7 @@ namespace BradeBex.Poker
 							    try
 							    {
 								    // Validate calculates position, game status, etc
-								    if(gameToRemove.Validate(@file))
+								    if(gameToRemove.Validate(file))
 								    {
 									    gameToRemove.Index = gameIndex++;
 								    }
@@ -1733,7 +1733,7 @@ namespace BradeBex.Poker
             finally
             {
             }
-			UpdateParsedFile(@file);
+			UpdateParsedFile(file);
 			if(0 < _changedTournaments.Count && null != TournamentsChanged)
 				TournamentsChanged(_changedTournaments.ToArray());
 			return imported;
