@@ -1557,8 +1557,6 @@ namespace BradeBex.Poker
 			for(int index = 0; index < rows.Count; index++)
 			{
 				Hashtable row = (Hashtable)rows[index];
-				object foo = row[FieldNames.id.ToString()];
-				Type fooType = foo.GetType();
 				int id = (int)row[FieldNames.id.ToString()];
 				string name = (string)row[FieldNames.name.ToString()];
 				pokerSiteNames.Add(name);
