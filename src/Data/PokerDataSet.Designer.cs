@@ -62,13 +62,13 @@ namespace BradeBex.Poker.Data {
             
             private global::System.Data.DataColumn columnboard_card_4_id;
             
-            private import_gameRowChangeEventHandler r;
+            private import_gameRowChangeEventHandler import_gameRowChangingHandler;
             
-            private import_gameRowChangeEventHandler s;
+            private import_gameRowChangeEventHandler import_gameRowChangedHandler;
             
-            private import_gameRowChangeEventHandler t;
+            private import_gameRowChangeEventHandler import_gameRowDeletingHandler;
             
-            private import_gameRowChangeEventHandler u;
+            private import_gameRowChangeEventHandler import_gameRowDeletedHandler;
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
             public import_gameDataTable() {
@@ -286,44 +286,44 @@ namespace BradeBex.Poker.Data {
             public event import_gameRowChangeEventHandler import_gameRowChanging {
                 [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
                 add {
-                    this.r += value;
+                    this.import_gameRowChangingHandler += value;
                 }
                 [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
                 remove {
-                    this.r -= value;
+                    this.import_gameRowChangingHandler -= value;
                 }
             }
             
             public event import_gameRowChangeEventHandler import_gameRowChanged {
                 [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
                 add {
-                    this.s += value;
+                    this.import_gameRowChangedHandler += value;
                 }
                 [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
                 remove {
-                    this.s -= value;
+                    this.import_gameRowChangedHandler -= value;
                 }
             }
             
             public event import_gameRowChangeEventHandler import_gameRowDeleting {
                 [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
                 add {
-                    this.t += value;
+                    this.import_gameRowDeletingHandler += value;
                 }
                 [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
                 remove {
-                    this.t -= value;
+                    this.import_gameRowDeletingHandler -= value;
                 }
             }
             
             public event import_gameRowChangeEventHandler import_gameRowDeleted {
                 [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
                 add {
-                    this.u += value;
+                    this.import_gameRowDeletedHandler += value;
                 }
                 [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
                 remove {
-                    this.u -= value;
+                    this.import_gameRowDeletedHandler -= value;
                 }
             }
             
@@ -481,32 +481,32 @@ namespace BradeBex.Poker.Data {
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
             protected override void OnRowChanged(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowChanged(e);
-                if ((this.o != null)) {
-                    this.o(this, new import_tournamentRowChangeEvent(((import_tournamentRow)(e.Row)), e.Action));
+                if ((this.import_tournamentRowChangedHandler != null)) {
+                    this.import_tournamentRowChangedHandler(this, new import_tournamentRowChangeEvent(((import_tournamentRow)(e.Row)), e.Action));
                 }
             }
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
             protected override void OnRowChanging(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowChanging(e);
-                if ((this.n != null)) {
-                    this.n(this, new import_tournamentRowChangeEvent(((import_tournamentRow)(e.Row)), e.Action));
+                if ((this.import_tournamentRowChangingHandler != null)) {
+                    this.import_tournamentRowChangingHandler(this, new import_tournamentRowChangeEvent(((import_tournamentRow)(e.Row)), e.Action));
                 }
             }
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
             protected override void OnRowDeleted(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowDeleted(e);
-                if ((this.q != null)) {
-                    this.q(this, new import_tournamentRowChangeEvent(((import_tournamentRow)(e.Row)), e.Action));
+                if ((this.import_tournamentRowDeletedHandler != null)) {
+                    this.import_tournamentRowDeletedHandler(this, new import_tournamentRowChangeEvent(((import_tournamentRow)(e.Row)), e.Action));
                 }
             }
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
             protected override void OnRowDeleting(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowDeleting(e);
-                if ((this.p != null)) {
-                    this.p(this, new import_tournamentRowChangeEvent(((import_tournamentRow)(e.Row)), e.Action));
+                if ((this.import_tournamentRowDeletingHandler != null)) {
+                    this.import_tournamentRowDeletingHandler(this, new import_tournamentRowChangeEvent(((import_tournamentRow)(e.Row)), e.Action));
                 }
             }
             

@@ -179,29 +179,29 @@ namespace BradeBex.Poker.Data {
 
             protected override void OnRowChanged(DataRowChangeEventArgs e) {
                 base.OnRowChanged(e);
-                if ((this.s != null)) {
-                    this.s(this, new import_gameRowChangeEvent(((import_gameRow)(e.Row)), e.Action));
+                if ((this.import_gameRowChangedHandler != null)) {
+                    this.import_gameRowChangedHandler(this, new import_gameRowChangeEvent(((import_gameRow)(e.Row)), e.Action));
                 }
             }
 
             protected override void OnRowChanging(DataRowChangeEventArgs e) {
                 base.OnRowChanging(e);
-                if ((this.r != null)) {
-                    this.r(this, new import_gameRowChangeEvent(((import_gameRow)(e.Row)), e.Action));
+                if ((this.import_gameRowChangingHandler != null)) {
+                    this.import_gameRowChangingHandler(this, new import_gameRowChangeEvent(((import_gameRow)(e.Row)), e.Action));
                 }
             }
 
             protected override void OnRowDeleted(DataRowChangeEventArgs e) {
                 base.OnRowDeleted(e);
-                if ((this.u != null)) {
-                    this.u(this, new import_gameRowChangeEvent(((import_gameRow)(e.Row)), e.Action));
+                if ((this.import_gameRowDeletedHandler != null)) {
+                    this.import_gameRowDeletedHandler(this, new import_gameRowChangeEvent(((import_gameRow)(e.Row)), e.Action));
                 }
             }
 
             protected override void OnRowDeleting(DataRowChangeEventArgs e) {
                 base.OnRowDeleting(e);
-                if ((this.t != null)) {
-                    this.t(this, new import_gameRowChangeEvent(((import_gameRow)(e.Row)), e.Action));
+                if ((this.import_gameRowDeletingHandler != null)) {
+                    this.import_gameRowDeletingHandler(this, new import_gameRowChangeEvent(((import_gameRow)(e.Row)), e.Action));
                 }
             }
 
@@ -409,13 +409,13 @@ namespace BradeBex.Poker.Data {
 
             private DataColumn columnduration;
 
-            private import_tournamentRowChangeEventHandler n;
+            private import_tournamentRowChangeEventHandler import_tournamentRowChangingHandler;
 
-            private import_tournamentRowChangeEventHandler o;
+            private import_tournamentRowChangeEventHandler import_tournamentRowChangedHandler;
 
-            private import_tournamentRowChangeEventHandler p;
+            private import_tournamentRowChangeEventHandler import_tournamentRowDeletingHandler;
 
-            private import_tournamentRowChangeEventHandler q;
+            private import_tournamentRowChangeEventHandler import_tournamentRowDeletedHandler;
 
             public import_tournamentDataTable() {
                 this.TableName = "import_tournament";
@@ -502,37 +502,37 @@ namespace BradeBex.Poker.Data {
 
             public event import_tournamentRowChangeEventHandler import_tournamentRowChanging {
                 add {
-                    this.n += value;
+                    this.import_tournamentRowChangingHandler += value;
                 }
                 remove {
-                    this.n -= value;
+                    this.import_tournamentRowChangingHandler -= value;
                 }
             }
 
             public event import_tournamentRowChangeEventHandler import_tournamentRowChanged {
                 add {
-                    this.o += value;
+                    this.import_tournamentRowChangedHandler += value;
                 }
                 remove {
-                    this.o -= value;
+                    this.import_tournamentRowChangedHandler -= value;
                 }
             }
 
             public event import_tournamentRowChangeEventHandler import_tournamentRowDeleting {
                 add {
-                    this.p += value;
+                    this.import_tournamentRowDeletingHandler += value;
                 }
                 remove {
-                    this.p -= value;
+                    this.import_tournamentRowDeletingHandler -= value;
                 }
             }
 
             public event import_tournamentRowChangeEventHandler import_tournamentRowDeleted {
                 add {
-                    this.q += value;
+                    this.import_tournamentRowDeletedHandler += value;
                 }
                 remove {
-                    this.q -= value;
+                    this.import_tournamentRowDeletedHandler -= value;
                 }
             }
 
