@@ -731,17 +731,17 @@ namespace BradeBex.Poker
         {
             get
             {
-                int activeCnt = 0;
+                int inactiveCnt = 0;
 
                 for (int i=0; i < this.Index; i++)
                 {
                     Player opponent = this.Game.Players[i];
 
                     if (ActionType.Fold >= opponent.FirstAction.Type)
-                        ++activeCnt;
+                        ++inactiveCnt;
                 }
 
-                return (this.Game.Players.Count - activeCnt - 1);
+                return (this.Game.Players.Count - inactiveCnt - 1);
             }
 
         }
@@ -946,9 +946,9 @@ namespace BradeBex.Poker
         {
             // This is the same Game instance, not a copy. The tested ranges are written into the
             // live game, and only the restore in the finally block undoes them.
-            Game gameCopy = this.Game;
+            Game game = this.Game;
 
-            gameCopy.SaveUserDefinedHandRanges();
+            game.SaveUserDefinedHandRanges();
 
             PlayerActionTreeNode previousOpenPlayerActionNode = node.FindPreviousPlayerActionNode(this);
 
@@ -960,15 +960,15 @@ namespace BradeBex.Poker
 
             try
             {
-                quickAnalysis [0] = this.GetQuickPlayerAnalysisAttributeSlice(0, heroOpenRange, gameCopy, node);
-                quickAnalysis[2] = this.GetQuickPlayerAnalysisAttributeSlice(2, heroOpenRange, gameCopy, node);
-                quickAnalysis[4] = this.GetQuickPlayerAnalysisAttributeSlice(4, heroOpenRange, gameCopy, node);
+                quickAnalysis [0] = this.GetQuickPlayerAnalysisAttributeSlice(0, heroOpenRange, game, node);
+                quickAnalysis[2] = this.GetQuickPlayerAnalysisAttributeSlice(2, heroOpenRange, game, node);
+                quickAnalysis[4] = this.GetQuickPlayerAnalysisAttributeSlice(4, heroOpenRange, game, node);
 
                 // Middle slices are interpolated when their neighbours agree, saving an equity
                 // evaluation. For example, '5' at slices 0 and 2 sets slice 1 to '5' without
                 // computing it.
-                quickAnalysis[1] = (quickAnalysis[0] == quickAnalysis[2]) ? quickAnalysis[0] : this.GetQuickPlayerAnalysisAttributeSlice(1, heroOpenRange, gameCopy, node);
-                quickAnalysis[3] = (quickAnalysis[2] == quickAnalysis[4]) ? quickAnalysis[2] : this.GetQuickPlayerAnalysisAttributeSlice(3, heroOpenRange, gameCopy, node);
+                quickAnalysis[1] = (quickAnalysis[0] == quickAnalysis[2]) ? quickAnalysis[0] : this.GetQuickPlayerAnalysisAttributeSlice(1, heroOpenRange, game, node);
+                quickAnalysis[3] = (quickAnalysis[2] == quickAnalysis[4]) ? quickAnalysis[2] : this.GetQuickPlayerAnalysisAttributeSlice(3, heroOpenRange, game, node);
             }
 
             catch (Exception)
@@ -979,7 +979,7 @@ namespace BradeBex.Poker
 
             finally
             {
-                gameCopy.RestoreUserDefinedHandRanges();
+                game.RestoreUserDefinedHandRanges();
             }
 
             return quickAnalysis.ToString();
