@@ -1400,8 +1400,6 @@ namespace BradeBex.Poker
 
             double ret = 0;
 
-            Game game = this.Game;
-
             if (0 != (GameFlags.EquityInChips & this.Game.Flags))
 
                 ret = ICM.ComputeChipEquity(stacks, thisIndex);
