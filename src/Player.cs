@@ -89,7 +89,7 @@ namespace BradeBex.Poker
         /// User override of the hero edge as a fraction, used when the game is not in chip-equity
         /// mode. -1 means unset.
         /// </summary>
-        private double _userDefinedHeroEdge = -1.0;
+        private double _userDefinedHeroEdge = EDGE_Undefined;
 
         /// <summary>
         /// User override of the hero edge in chips, used only while GameFlags.EquityInChips is set.
