@@ -165,8 +165,8 @@ namespace BradeBex.Poker
 
         void ComputeStacks()
         {
-            Player heroPlayer = _playerActionTreeNode.Player;
-            Game game = heroPlayer.Game;
+            Player nodePlayer = _playerActionTreeNode.Player;
+            Game game = nodePlayer.Game;
 
             PlayerActionTreeNode winnerActionNode = _playerActionTreeNode.FindNodeByIndex(_winnerIndex);
 
@@ -323,8 +323,8 @@ namespace BradeBex.Poker
 
         double ComputeWinRate()
         {
-            Player heroPlayer = _playerActionTreeNode.Player;
-            Game game = heroPlayer.Game;
+            Player nodePlayer = _playerActionTreeNode.Player;
+            Game game = nodePlayer.Game;
 
             string hero = _playerActionTreeNode.PlayerActionTree.HeroHoleCards;
 
@@ -363,7 +363,7 @@ namespace BradeBex.Poker
                 node = (PlayerActionTreeNode)node.Parent;
             }
 
-            double JAM = 1.0;
+            double winRate = 1.0;
             if (null != sidePotNode)
             {
                 switch (actionNodes.Count)
@@ -374,69 +374,69 @@ namespace BradeBex.Poker
                         if (sidePotNode.Player.Index == _winnerIndex)
                         {
                             if( string.Empty == hero )
-                                JAM = GetWinRate(0, sidePotNode.HandRange, actionNodes[0].HandRange);
+                                winRate = GetWinRate(0, sidePotNode.HandRange, actionNodes[0].HandRange);
                             else
-                                JAM = GetWinRate(0, hero, actionNodes[0].HandRange);
+                                winRate = GetWinRate(0, hero, actionNodes[0].HandRange);
                         }
                         else
                         {
                             if( string.Empty == hero )
-                                JAM = GetWinRate(1, sidePotNode.HandRange, actionNodes[0].HandRange);
+                                winRate = GetWinRate(1, sidePotNode.HandRange, actionNodes[0].HandRange);
                             else
-                                JAM = GetWinRate(1, hero, actionNodes[0].HandRange);
+                                winRate = GetWinRate(1, hero, actionNodes[0].HandRange);
                         }
                         break;
                     case 2:
                         if (sidePotNode.Player.Index == _winnerIndex)
                         {
-                            JAM = GetWinRate(0, hero, actionNodes[0].HandRange, actionNodes[1].HandRange);
+                            winRate = GetWinRate(0, hero, actionNodes[0].HandRange, actionNodes[1].HandRange);
                             if (0 <= _sidePotWinnerIndex)
                             {
                                 if (actionNodes[0].Player.Index == _sidePotWinnerIndex)
                                 {
-                                    JAM *= GetWinRate(0, actionNodes[0].HandRange, actionNodes[1].HandRange);
+                                    winRate *= GetWinRate(0, actionNodes[0].HandRange, actionNodes[1].HandRange);
                                 }
                                 else
                                 {
-                                    JAM *= GetWinRate(0, actionNodes[1].HandRange, actionNodes[0].HandRange);
+                                    winRate *= GetWinRate(0, actionNodes[1].HandRange, actionNodes[0].HandRange);
                                 }
                             }
                         }
                         else if (actionNodes[0].Player.Index == _winnerIndex)
                         {
                             Debug.Assert(0 < actionNodes[0].HandRange.IncludeRangeHandRank);
-                            JAM = GetWinRate(1, hero, actionNodes[0].HandRange, actionNodes[1].HandRange);
+                            winRate = GetWinRate(1, hero, actionNodes[0].HandRange, actionNodes[1].HandRange);
                             if (0 <= _sidePotWinnerIndex)
                             {
                                 if (sidePotNode.Player.Index == _sidePotWinnerIndex)
                                 {
-                                    JAM *= GetWinRate(0, hero, actionNodes[1].HandRange);
+                                    winRate *= GetWinRate(0, hero, actionNodes[1].HandRange);
                                 }
                                 else
                                 {
-                                    JAM *= GetWinRate(1, hero, actionNodes[1].HandRange);
+                                    winRate *= GetWinRate(1, hero, actionNodes[1].HandRange);
                                 }
                             }
                         }
                         else
                         {
                             Debug.Assert(0 < actionNodes[1].HandRange.IncludeRangeHandRank);
-                            JAM = GetWinRate(2, hero, actionNodes[0].HandRange, actionNodes[1].HandRange);
+                            winRate = GetWinRate(2, hero, actionNodes[0].HandRange, actionNodes[1].HandRange);
                             if (0 <= _sidePotWinnerIndex)
                             {
                                 if (sidePotNode.Player.Index == _sidePotWinnerIndex)
                                 {
-                                    JAM *= GetWinRate(0, hero, actionNodes[0].HandRange);
+                                    winRate *= GetWinRate(0, hero, actionNodes[0].HandRange);
                                 }
                                 else
                                 {
-                                    JAM *= GetWinRate(1, hero, actionNodes[0].HandRange);
+                                    winRate *= GetWinRate(1, hero, actionNodes[0].HandRange);
                                 }
                             }
                         }
                         break;
                     default:
-                        JAM = 1.0 / actionNodes.Count;
+                        winRate = 1.0 / actionNodes.Count;
                         break;
                 }
             }
@@ -451,27 +451,27 @@ namespace BradeBex.Poker
                     case 2:
                         if (actionNodes[0].Player.Index == _winnerIndex)
                         {
-                            JAM = GetWinRate(0, actionNodes[0].HandRange, actionNodes[1].HandRange);
+                            winRate = GetWinRate(0, actionNodes[0].HandRange, actionNodes[1].HandRange);
                         }
                         else
                         {
-                            JAM = GetWinRate(0, actionNodes[1].HandRange, actionNodes[0].HandRange);
+                            winRate = GetWinRate(0, actionNodes[1].HandRange, actionNodes[0].HandRange);
                         }
                         break;
                     default:
                         if (4 <= _playerActionTreeNode.Outcomes.Count)    // potential chance to use ICM
                         {
                             if (0 <= _sidePotWinnerIndex)
-                                JAM = 0.5 / (_playerActionTreeNode.Outcomes.Count - 1);
+                                winRate = 0.5 / (_playerActionTreeNode.Outcomes.Count - 1);
                             else
-                                JAM = 1.0 / (_playerActionTreeNode.Outcomes.Count - 1);
+                                winRate = 1.0 / (_playerActionTreeNode.Outcomes.Count - 1);
                         }
                         else
-                            JAM = 1.0 / _playerActionTreeNode.Outcomes.Count;
+                            winRate = 1.0 / _playerActionTreeNode.Outcomes.Count;
                         break;
                 }
             }
-            return JAM;
+            return winRate;
         }
 
         public XmlElement ToElement(XmlDocument doc)
@@ -517,15 +517,15 @@ namespace BradeBex.Poker
                 System.Text.StringBuilder stringBuilder = new System.Text.StringBuilder();
                 if (0 <= _winnerIndex)
                 {
-                    PlayerActionTreeNode node1 = _playerActionTreeNode.FindNodeByIndex(_winnerIndex);
-                    stringBuilder.Append(node1.Player.Name + " wins");
+                    PlayerActionTreeNode winnerNode = _playerActionTreeNode.FindNodeByIndex(_winnerIndex);
+                    stringBuilder.Append(winnerNode.Player.Name + " wins");
                 }
                 if (0 <= _sidePotWinnerIndex)
                 {
-                    PlayerActionTreeNode node2 = _playerActionTreeNode.FindNodeByIndex(_sidePotWinnerIndex);
+                    PlayerActionTreeNode sidePotWinnerNode = _playerActionTreeNode.FindNodeByIndex(_sidePotWinnerIndex);
                     if (0 < stringBuilder.Length)
                         stringBuilder.Append(" main pot, ");
-                    stringBuilder.Append(node2.Player.Name + " wins side pot");
+                    stringBuilder.Append(sidePotWinnerNode.Player.Name + " wins side pot");
                 }
 
                 return stringBuilder.ToString();
@@ -537,13 +537,13 @@ namespace BradeBex.Poker
             System.Text.StringBuilder stringBuilder = new System.Text.StringBuilder(_playerActionTreeNode.Path);
             if (0 <= _winnerIndex)
             {
-                PlayerActionTreeNode node1 = _playerActionTreeNode.FindNodeByIndex(_winnerIndex);
-                stringBuilder.Append(": w=" + node1.Player.Name);
+                PlayerActionTreeNode winnerNode = _playerActionTreeNode.FindNodeByIndex(_winnerIndex);
+                stringBuilder.Append(": w=" + winnerNode.Player.Name);
             }
             if (0 <= _sidePotWinnerIndex)
             {
-                PlayerActionTreeNode node2 = _playerActionTreeNode.FindNodeByIndex(_sidePotWinnerIndex);
-                stringBuilder.Append(",spw=" + node2.Player.Name);
+                PlayerActionTreeNode sidePotWinnerNode = _playerActionTreeNode.FindNodeByIndex(_sidePotWinnerIndex);
+                stringBuilder.Append(",spw=" + sidePotWinnerNode.Player.Name);
             }
 
             return stringBuilder.ToString();
@@ -583,15 +583,15 @@ namespace BradeBex.Poker
 
         public void Validate()
         {
-            int totalStack1 = 0;
+            int playerStackTotal = 0;
             foreach (Player player in ParentGame.Players)
-                totalStack1 += player.Stack;
+                playerStackTotal += player.Stack;
 
-            int totalStack2 = 0;
-            foreach (int actionIndex in Stacks)
-                totalStack2 += actionIndex;
+            int outcomeStackTotal = 0;
+            foreach (int stack in Stacks)
+                outcomeStackTotal += stack;
 
-            System.Diagnostics.Debug.Assert(1 >= Math.Abs(totalStack1 - totalStack2),
+            System.Diagnostics.Debug.Assert(1 >= Math.Abs(playerStackTotal - outcomeStackTotal),
                 string.Format("Outcome chip count mismatch in game {0}", ParentGame.Name));
         }
 
