@@ -44,8 +44,7 @@ namespace BradeBex.Poker
                 double chipCount = 0;
                 for (int i = 0; i < stacks.Length; i++)
                     chipCount += stacks[i];
-                double result = stacks[player] / chipCount;
-                return result;
+                return stacks[player] / chipCount;
             }
             else
             {
@@ -219,8 +218,7 @@ namespace BradeBex.Poker
             double sum = 0; ;
             foreach (int i in stacks) sum += i;
 
-            double returnValue = ChipPayout * stacks[playerIndex] / sum + (1 - ChipPayout) * dollarEV;
-            return returnValue;
+            return ChipPayout * stacks[playerIndex] / sum + (1 - ChipPayout) * dollarEV;
         }
 
         private static int _maxPayoutDepth = 2;
