@@ -28,20 +28,20 @@ namespace BradeBex.Poker
         /// </summary>
         public static int[] GetCombos(int holeCardsID)
         {
-            int a = (holeCardsID - 1) / 13;
-            int b = (holeCardsID - 1) % 13;
-            int rank1 = 12 - Math.Min(a, b);
-            int rank2 = 12 - Math.Max(a, b);
+            int row = (holeCardsID - 1) / 13;
+            int column = (holeCardsID - 1) % 13;
+            int rank1 = 12 - Math.Min(row, column);
+            int rank2 = 12 - Math.Max(row, column);
             List<int> result = new List<int>();
             for (int s1 = 0; s1 < 4; s1++)
             {
                 for (int s2 = 0; s2 < 4; s2++)
                 {
-                    if (a == b && s2 <= s1)
+                    if (row == column && s2 <= s1)
                         continue;
-                    if (a < b && s1 != s2)
+                    if (row < column && s1 != s2)
                         continue;
-                    if (a > b && s1 == s2)
+                    if (row > column && s1 == s2)
                         continue;
                     result.Add((s1 * 16 + rank1) * 64 + (s2 * 16 + rank2));
                 }
