@@ -32,17 +32,17 @@ namespace BradeBex.Poker.Tests
             game.SmallBlind = bigBlind / 2;
             game.BigBlind = bigBlind;
             game.Ante = bigBlind / 10;
-            int n = stacks.Length;
-            for (int i = 0; i < n; i++)
+            int playerCount = stacks.Length;
+            for (int i = 0; i < playerCount; i++)
                 game.AddPlayer("P" + (i + 1), i + 1, stacks[i]);
             game.HeroPlayerName = "P" + (heroIndex + 1);
-            game.ButtonPlayerName = "P" + (n - 2);
-            game.SmallBlindPlayerName = "P" + (n - 1);
-            game.BigBlindPlayerName = "P" + n;
+            game.ButtonPlayerName = "P" + (playerCount - 2);
+            game.SmallBlindPlayerName = "P" + (playerCount - 1);
+            game.BigBlindPlayerName = "P" + playerCount;
 
             List<IAction> preflop = game.Actions[(int)Game.StreetDefs.Preflop];
-            preflop.Add(new GamePlayerAction(game.FindPlayerByName("P" + (n - 1)), ActionType.SmallBlind, 0, bigBlind / 2));
-            preflop.Add(new GamePlayerAction(game.FindPlayerByName("P" + n), ActionType.BigBlind, 0, bigBlind));
+            preflop.Add(new GamePlayerAction(game.FindPlayerByName("P" + (playerCount - 1)), ActionType.SmallBlind, 0, bigBlind / 2));
+            preflop.Add(new GamePlayerAction(game.FindPlayerByName("P" + playerCount), ActionType.BigBlind, 0, bigBlind));
             for (int i = 0; i < heroIndex; i++)
                 preflop.Add(new GamePlayerAction(game.FindPlayerByName("P" + (i + 1)), ActionType.Fold, 0, 0));
             if (heroPushes)
