@@ -99,7 +99,7 @@ namespace BradeBex.Poker
             continue;
           }
 
-          if (0 < (2 & this.AnalysisWarningFlags))
+          if (0 < (ANALYSISWARNING_SignificantBranchPruned & this.AnalysisWarningFlags))
           {
             continue;
           }
@@ -273,18 +273,18 @@ namespace BradeBex.Poker
       int count = 0;
       ActionType allowableActions = Hero.AllowableActions;
 
-      if (67108888 == ((int)allowableActions & 67108888))
+      if (ActionType.Push == (allowableActions & ActionType.Push))
       {
         element.SetAttribute("allowPush", true.ToString());
         ++count;
       }
-      else if (4194328 == ((int)allowableActions & 4194328))
+      else if (ActionType.Call == (allowableActions & ActionType.Call))
       {
         element.SetAttribute("allowCall", true.ToString());
         ++count;
       }
 
-      if (2097176 == ((int)allowableActions & 2097176))
+      if (ActionType.Check == (allowableActions & ActionType.Check))
       {
         element.SetAttribute("allowCheck", true.ToString());
         ++count;
@@ -829,12 +829,12 @@ namespace BradeBex.Poker
 
       ActionType allowableActions = Hero.AllowableActions;
 
-      if (67108888 == ((int)allowableActions & 67108888))
+      if (ActionType.Push == (allowableActions & ActionType.Push))
         ++actionCount;
-      else if (4194328 == ((int)allowableActions & 4194328))
+      else if (ActionType.Call == (allowableActions & ActionType.Call))
         ++actionCount;
 
-      if (2097176 == ((int)allowableActions & 2097176))
+      if (ActionType.Check == (allowableActions & ActionType.Check))
         ++actionCount;
       else
         ++actionCount;
@@ -1158,7 +1158,7 @@ namespace BradeBex.Poker
       double edge = this.AnalyzeHand(handRanking.ToHandString(1));
 
       // Illegal if the worst hand is either favorable OR unfavorable
-      if (0 < (2 & AnalysisWarningFlags))
+      if (0 < (ANALYSISWARNING_SignificantBranchPruned & AnalysisWarningFlags))
         return false;
       else if (edge <= favorablePct)
         return false;
