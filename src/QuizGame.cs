@@ -29,7 +29,7 @@ namespace BradeBex.Poker
     #region public method
 
     public QuizGame(QuizGame game)
-      : base((Game)game)
+      : base(game)
     {
       _userActionType = game.UserActionType;
     }
@@ -243,7 +243,7 @@ namespace BradeBex.Poker
 
         for (i = 0; i < Tournament.Games.Count - 1; ++i)
         {
-          Game game = (Game)Tournament.Games[i];
+          Game game = Tournament.Games[i];
 
           if (StatusDefs.Success == game.Status)
             ++count;
