@@ -174,7 +174,7 @@ namespace BradeBex.Poker
           return ActionType.None;
 
         ActionType retType = this.Hero.FirstAction.Type;
-        double hero = Math.Round(Hero.HeroEdge, 4, MidpointRounding.AwayFromZero);
+        double heroEdge = Math.Round(Hero.HeroEdge, 4, MidpointRounding.AwayFromZero);
 
         double edge = (EquityPush - EquityFold);
         edge = Math.Round(edge, 4, MidpointRounding.AwayFromZero);
@@ -183,20 +183,20 @@ namespace BradeBex.Poker
         {
           case ActionType.Push:
           case ActionType.Call:
-            if (edge < hero)
+            if (edge < heroEdge)
               retType = (this.Hero.AllowCheck) ? ActionType.Check : ActionType.Fold;
             break;
           case ActionType.Check:
-            if (edge >= hero)
+            if (edge >= heroEdge)
               retType = (this.Hero.AllowCall) ? ActionType.Call : ActionType.Push;
             break;
           case ActionType.Fold:
-            if (edge >= hero)
+            if (edge >= heroEdge)
               retType = (this.Hero.AllowCall) ? ActionType.Call : ActionType.Push;
             break;
           case ActionType.None:
           default:
-            if (edge > hero)
+            if (edge > heroEdge)
               retType = ActionType.Push;
             else
               retType = ActionType.Fold;
