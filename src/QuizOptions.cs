@@ -532,12 +532,12 @@ namespace BradeBex.Poker
 
                 TournamentStructure tournamentStructure = pokerSite.GetTournamentStructure(Instance.TournamentStructureName);
                 int totalChips = tournamentStructure.ChipCount * tournamentStructure.PlayerCount;
-                int maxPlayerStack = (QuizHeroOptions.Instance.MinimumStackSize +
+                int minPlayerStack = (QuizHeroOptions.Instance.MinimumStackSize +
                                         ((MinimumPlayerCount - 1) * QuizOpponentOptions.Instance.MinimumStackSize));
-                if(0 == maxPlayerStack)
+                if(0 == minPlayerStack)
                     return int.MaxValue;
 
-                int maximumLevel = (int)((double)totalChips / maxPlayerStack);
+                int maximumLevel = (int)((double)totalChips / minPlayerStack);
                 return maximumLevel;
             }
         }
