@@ -511,8 +511,7 @@ namespace BradeBex.Poker
                 if(0 == maxPlayerStack)
                     return int.MaxValue;
 
-                int minimumLevel = (int)((double)totalChips / maxPlayerStack) +1;
-                return minimumLevel;
+                return (int)((double)totalChips / maxPlayerStack) +1;
             }
         }
 
@@ -537,8 +536,7 @@ namespace BradeBex.Poker
                 if(0 == minPlayerStack)
                     return int.MaxValue;
 
-                int maximumLevel = (int)((double)totalChips / minPlayerStack);
-                return maximumLevel;
+                return (int)((double)totalChips / minPlayerStack);
             }
         }
         #endregion
