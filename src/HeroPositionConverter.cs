@@ -19,26 +19,26 @@ namespace BradeBex.Poker
 
         public override StandardValuesCollection GetStandardValues(ITypeDescriptorContext context)
         {
-            List<string> allRanks = new List<string>();
+            List<string> heroPositions = new List<string>();
             if (context.Instance is QuizHeroOptions)
             {
-                allRanks.Add(Resources.GetString("Quiz_HeroPosition_" + QuizHeroOptions.HeroPositionEnum.Any));
+                heroPositions.Add(Resources.GetString("Quiz_HeroPosition_" + QuizHeroOptions.HeroPositionEnum.Any));
                 if (4 <= QuizOptions.Instance.MaximumPlayerCount)
-                    allRanks.Add(Resources.GetString("Quiz_HeroPosition_" + QuizHeroOptions.HeroPositionEnum.UnderTheGun));
+                    heroPositions.Add(Resources.GetString("Quiz_HeroPosition_" + QuizHeroOptions.HeroPositionEnum.UnderTheGun));
                 if (6 <= QuizOptions.Instance.MaximumPlayerCount)
-                    allRanks.Add(Resources.GetString("Quiz_HeroPosition_" + QuizHeroOptions.HeroPositionEnum.Early));
+                    heroPositions.Add(Resources.GetString("Quiz_HeroPosition_" + QuizHeroOptions.HeroPositionEnum.Early));
                 if (8 <= QuizOptions.Instance.MaximumPlayerCount)
-                    allRanks.Add(Resources.GetString("Quiz_HeroPosition_" + QuizHeroOptions.HeroPositionEnum.Middle));
+                    heroPositions.Add(Resources.GetString("Quiz_HeroPosition_" + QuizHeroOptions.HeroPositionEnum.Middle));
                 if (6 <= QuizOptions.Instance.MaximumPlayerCount)
-                    allRanks.Add(Resources.GetString("Quiz_HeroPosition_" + QuizHeroOptions.HeroPositionEnum.Late));
+                    heroPositions.Add(Resources.GetString("Quiz_HeroPosition_" + QuizHeroOptions.HeroPositionEnum.Late));
                 if (5 <= QuizOptions.Instance.MaximumPlayerCount)
-                    allRanks.Add(Resources.GetString("Quiz_HeroPosition_" + QuizHeroOptions.HeroPositionEnum.CutOff));
+                    heroPositions.Add(Resources.GetString("Quiz_HeroPosition_" + QuizHeroOptions.HeroPositionEnum.CutOff));
                 if (3 <= QuizOptions.Instance.MaximumPlayerCount)
-                    allRanks.Add(Resources.GetString("Quiz_HeroPosition_" + QuizHeroOptions.HeroPositionEnum.Button));
-                allRanks.Add(Resources.GetString("Quiz_HeroPosition_" + QuizHeroOptions.HeroPositionEnum.SmallBlind));
-                allRanks.Add(Resources.GetString("Quiz_HeroPosition_" + QuizHeroOptions.HeroPositionEnum.BigBlind));
+                    heroPositions.Add(Resources.GetString("Quiz_HeroPosition_" + QuizHeroOptions.HeroPositionEnum.Button));
+                heroPositions.Add(Resources.GetString("Quiz_HeroPosition_" + QuizHeroOptions.HeroPositionEnum.SmallBlind));
+                heroPositions.Add(Resources.GetString("Quiz_HeroPosition_" + QuizHeroOptions.HeroPositionEnum.BigBlind));
             }
-            return new StandardValuesCollection(allRanks.ToArray());
+            return new StandardValuesCollection(heroPositions.ToArray());
         }
     }
 }
