@@ -29,7 +29,7 @@ namespace BradeBex.Poker
     #region public method
 
     public QuizGame(QuizGame game)
-      : base((Game)game)
+      : base(game)
     {
       _userActionType = game.UserActionType;
     }
@@ -99,7 +99,7 @@ namespace BradeBex.Poker
             continue;
           }
 
-          if (0 < (2 & this.AnalysisWarningFlags))
+          if (0 < (ANALYSISWARNING_SignificantBranchPruned & this.AnalysisWarningFlags))
           {
             continue;
           }
@@ -174,7 +174,7 @@ namespace BradeBex.Poker
           return ActionType.None;
 
         ActionType retType = this.Hero.FirstAction.Type;
-        double hero = Math.Round(Hero.HeroEdge, 4, MidpointRounding.AwayFromZero);
+        double heroEdge = Math.Round(Hero.HeroEdge, 4, MidpointRounding.AwayFromZero);
 
         double edge = (EquityPush - EquityFold);
         edge = Math.Round(edge, 4, MidpointRounding.AwayFromZero);
@@ -183,20 +183,20 @@ namespace BradeBex.Poker
         {
           case ActionType.Push:
           case ActionType.Call:
-            if (edge < hero)
+            if (edge < heroEdge)
               retType = (this.Hero.AllowCheck) ? ActionType.Check : ActionType.Fold;
             break;
           case ActionType.Check:
-            if (edge >= hero)
+            if (edge >= heroEdge)
               retType = (this.Hero.AllowCall) ? ActionType.Call : ActionType.Push;
             break;
           case ActionType.Fold:
-            if (edge >= hero)
+            if (edge >= heroEdge)
               retType = (this.Hero.AllowCall) ? ActionType.Call : ActionType.Push;
             break;
           case ActionType.None:
           default:
-            if (edge > hero)
+            if (edge > heroEdge)
               retType = ActionType.Push;
             else
               retType = ActionType.Fold;
@@ -243,7 +243,7 @@ namespace BradeBex.Poker
 
         for (i = 0; i < Tournament.Games.Count - 1; ++i)
         {
-          Game game = (Game)Tournament.Games[i];
+          Game game = Tournament.Games[i];
 
           if (StatusDefs.Success == game.Status)
             ++count;
@@ -273,18 +273,18 @@ namespace BradeBex.Poker
       int count = 0;
       ActionType allowableActions = Hero.AllowableActions;
 
-      if (67108888 == ((int)allowableActions & 67108888))
+      if (ActionType.Push == (allowableActions & ActionType.Push))
       {
         element.SetAttribute("allowPush", true.ToString());
         ++count;
       }
-      else if (4194328 == ((int)allowableActions & 4194328))
+      else if (ActionType.Call == (allowableActions & ActionType.Call))
       {
         element.SetAttribute("allowCall", true.ToString());
         ++count;
       }
 
-      if (2097176 == ((int)allowableActions & 2097176))
+      if (ActionType.Check == (allowableActions & ActionType.Check))
       {
         element.SetAttribute("allowCheck", true.ToString());
         ++count;
@@ -829,12 +829,12 @@ namespace BradeBex.Poker
 
       ActionType allowableActions = Hero.AllowableActions;
 
-      if (67108888 == ((int)allowableActions & 67108888))
+      if (ActionType.Push == (allowableActions & ActionType.Push))
         ++actionCount;
-      else if (4194328 == ((int)allowableActions & 4194328))
+      else if (ActionType.Call == (allowableActions & ActionType.Call))
         ++actionCount;
 
-      if (2097176 == ((int)allowableActions & 2097176))
+      if (ActionType.Check == (allowableActions & ActionType.Check))
         ++actionCount;
       else
         ++actionCount;
@@ -1158,7 +1158,7 @@ namespace BradeBex.Poker
       double edge = this.AnalyzeHand(handRanking.ToHandString(1));
 
       // Illegal if the worst hand is either favorable OR unfavorable
-      if (0 < (2 & AnalysisWarningFlags))
+      if (0 < (ANALYSISWARNING_SignificantBranchPruned & AnalysisWarningFlags))
         return false;
       else if (edge <= favorablePct)
         return false;

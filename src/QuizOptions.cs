@@ -511,8 +511,7 @@ namespace BradeBex.Poker
                 if(0 == maxPlayerStack)
                     return int.MaxValue;
 
-                int minimumLevel = (int)((double)totalChips / maxPlayerStack) +1;
-                return minimumLevel;
+                return (int)((double)totalChips / maxPlayerStack) +1;
             }
         }
 
@@ -532,13 +531,12 @@ namespace BradeBex.Poker
 
                 TournamentStructure tournamentStructure = pokerSite.GetTournamentStructure(Instance.TournamentStructureName);
                 int totalChips = tournamentStructure.ChipCount * tournamentStructure.PlayerCount;
-                int maxPlayerStack = (QuizHeroOptions.Instance.MinimumStackSize +
+                int minPlayerStack = (QuizHeroOptions.Instance.MinimumStackSize +
                                         ((MinimumPlayerCount - 1) * QuizOpponentOptions.Instance.MinimumStackSize));
-                if(0 == maxPlayerStack)
+                if(0 == minPlayerStack)
                     return int.MaxValue;
 
-                int maximumLevel = (int)((double)totalChips / maxPlayerStack);
-                return maximumLevel;
+                return (int)((double)totalChips / minPlayerStack);
             }
         }
         #endregion
