@@ -91,10 +91,10 @@ namespace BradeBex.Poker
             {
                 sr = new StreamReader(PlayerNotesFile);
                 string line = string.Empty;
-                bool finished = false;
+                bool foundStart = false;
                 while (null != (line = sr.ReadLine()))
                 {
-                    if (finished)
+                    if (foundStart)
                     {
                         if (line.StartsWith("[username="))
                         {
@@ -108,7 +108,7 @@ namespace BradeBex.Poker
                         }
                     }
                     else if (line.StartsWith("[username=") && line.Contains("=" + playerName + "]"))
-                        finished = true;
+                        foundStart = true;
                 }
                 sr.Close();
             }
