@@ -185,11 +185,11 @@ namespace BradeBex.Poker
         }
         public override StandardValuesCollection GetStandardValues(ITypeDescriptorContext context)
         {
-            ArrayList array = new ArrayList();
+            ArrayList names = new ArrayList();
             IPokerSite site = PokerSiteManager.Instance.GetPokerSite(PokerSiteID.Party.ToString());
             foreach(TournamentStructure ts in site.TournamentStructures)
-                array.Add(ts.Name);
-            return new StandardValuesCollection(array.ToArray(typeof(string)) as String[]);
+                names.Add(ts.Name);
+            return new StandardValuesCollection(names.ToArray(typeof(string)) as String[]);
         }
     }
 }
