@@ -36,9 +36,9 @@ namespace BradeBex.Poker.Parsers
             Dictionary<string, string> dic = new Dictionary<string, string>();
             // Characters 4 to 9 are read as hex. In "ABCD00012F123456" they are "00012F", giving
             // tournament "303" and game "ABCD-123456". A non-hex character throws FormatException.
-            int tourney = Convert.ToInt32(id.ToString().Substring(4, 6), 16);
+            int tourney = Convert.ToInt32(id.Substring(4, 6), 16);
             dic["Tournament.Name"] = tourney.ToString();
-            dic["Game.Name"] = id.ToString().Substring(0, 4) + "-" + id.ToString().Substring(10);
+            dic["Game.Name"] = id.Substring(0, 4) + "-" + id.Substring(10);
             return dic;
         }
     }
