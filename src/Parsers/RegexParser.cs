@@ -46,12 +46,12 @@ namespace BradeBex.Poker.Parsers
             foreach (string text in definition.Split('\n'))
             {
                 string line = text.Trim();
-                int n = line.IndexOf('=');
-                if (0 == line.Length || line.StartsWith("#") || 0 >= n)
+                int equalsIndex = line.IndexOf('=');
+                if (0 == line.Length || line.StartsWith("#") || 0 >= equalsIndex)
                     continue;
 
-                string key = line.Substring(0, n).Trim();
-                string value = line.Substring(n + 1).Trim();
+                string key = line.Substring(0, equalsIndex).Trim();
+                string value = line.Substring(equalsIndex + 1).Trim();
                 switch (key)
                 {
                     case "Site":
