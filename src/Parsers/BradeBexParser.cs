@@ -311,12 +311,12 @@ namespace BradeBex.Poker.Parsers
                             case 1:
                                 game.SmallBlind = sum;
                                 game.SmallBlindPlayerName = name;
-                                game.Actions[0].Add(new GamePlayerAction(game.FindPlayerByName(name), ActionType.SmallBlind, 0, sum));
+                                game.Actions[(int)Game.StreetDefs.Preflop].Add(new GamePlayerAction(game.FindPlayerByName(name), ActionType.SmallBlind, (int)Game.StreetDefs.Preflop, sum));
                                 break;
                             case 2:
                                 game.BigBlind = sum;
                                 game.BigBlindPlayerName = name;
-                                game.Actions[0].Add(new GamePlayerAction(game.FindPlayerByName(name), ActionType.BigBlind, 0, sum));
+                                game.Actions[(int)Game.StreetDefs.Preflop].Add(new GamePlayerAction(game.FindPlayerByName(name), ActionType.BigBlind, (int)Game.StreetDefs.Preflop, sum));
                                 break;
                         }
                         break;
@@ -356,14 +356,14 @@ namespace BradeBex.Poker.Parsers
                         switch (type)
                         {
                             case 0:
-                                game.Actions[0].Add(new GamePlayerAction(player, ActionType.Fold, 0, sum));
+                                game.Actions[(int)Game.StreetDefs.Preflop].Add(new GamePlayerAction(player, ActionType.Fold, (int)Game.StreetDefs.Preflop, sum));
                                 break;
                             case 3:
-                                game.Actions[0].Add(new GamePlayerAction(player, ActionType.Call, 0, sum));
+                                game.Actions[(int)Game.StreetDefs.Preflop].Add(new GamePlayerAction(player, ActionType.Call, (int)Game.StreetDefs.Preflop, sum));
                                 break;
                             case 5:
                             case 6:
-                                game.Actions[0].Add(new GamePlayerAction(player, ActionType.Raise, 0, sum));
+                                game.Actions[(int)Game.StreetDefs.Preflop].Add(new GamePlayerAction(player, ActionType.Raise, (int)Game.StreetDefs.Preflop, sum));
                                 break;
                         }
                         break;

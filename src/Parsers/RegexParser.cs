@@ -202,7 +202,7 @@ namespace BradeBex.Poker.Parsers
             game.FileOffset = offset;
             Dictionary<string, string> hand = new Dictionary<string, string>();
             Dictionary<string, string> finish = null;
-            int street = 0;
+            int street = (int)Game.StreetDefs.Preflop;
             ActionGroup antes = null;
             try
             {
