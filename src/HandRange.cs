@@ -88,7 +88,7 @@ namespace BradeBex.Poker
             }
             set
             {
-                _excludeHandRange = value; ;
+                _excludeHandRange = value;
                 if (_excludeHandRange > _includeHandRange) // Ensure exclude <= include
                     _includeHandRange = _excludeHandRange;
             }

@@ -215,7 +215,7 @@ namespace BradeBex.Poker
             if (0 >= ChipPayout)
                 return dollarEV;
 
-            double sum = 0; ;
+            double sum = 0;
             foreach (int i in stacks) sum += i;
 
             return ChipPayout * stacks[playerIndex] / sum + (1 - ChipPayout) * dollarEV;

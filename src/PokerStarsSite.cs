@@ -97,7 +97,7 @@ namespace BradeBex.Poker
             try
             {
                 reader = new StreamReader(PlayerNotesFile);
-                string line = string.Empty; ;
+                string line = string.Empty;
                 bool foundStart = false;
                 while (null != (line = reader.ReadLine()))
                 {
@@ -142,7 +142,7 @@ namespace BradeBex.Poker
                 string tmpFilename = FileUtil.DataFolder + "TempNotes.txt";
                 reader = new StreamReader(PlayerNotesFile);
                 writer = new StreamWriter(tmpFilename);
-                string line = string.Empty; ;
+                string line = string.Empty;
                 bool foundStart = false;
                 bool foundPlayer = false;
                 while (null != (line = reader.ReadLine()))
