@@ -47,7 +47,6 @@ namespace BradeBex.Poker
         long ticks = DateTime.Now.Ticks;
         long tmp;
 
-        Math.DivRem(145, 92, out tmp);
         Math.DivRem(ticks, int.MaxValue, out tmp);
         s_random = new Random((int)tmp);
       }
